@@ -1,0 +1,19 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BtnAchivment : MonoBehaviour
+{
+	private void Awake()
+	{
+		StartCoroutine(this.initAchivments());
+	}
+
+	private IEnumerator initAchivments()
+	{
+		yield return new WaitForSeconds(3f);
+		this.GetComponent<Button>().interactable = true;
+		this.GetComponent<Image>().enabled = true;
+		yield break;
+	}
+}

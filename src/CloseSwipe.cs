@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class CloseSwipe : MonoBehaviour
+{
+    public void startPos()
+    {
+
+    }
+    public void endPos()
+    {
+
+    }
+}

@@ -1,0 +1,91 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class DiceScript : MonoBehaviour
+{
+	public int id;
+	Toggle toggle;
+	GameObject lockObj;
+
+	public RectTransform light;
+	RectTransform transf; // Трансформ кубика
+	Vector2 to = new Vector2(180, -153);
+	int i;
+	public static bool canShow = false;
+
+	void Awake()
+	{
+		
+	}
+
+	void OnEnable()
+	{
+		transf = GetComponent<RectTransform>();
+
+		lockObj = transform.FindChild("Lock").gameObject;
+		toggle = GetComponent<Toggle>();
+		id = int.Parse(name.Substring("dice".Length));
+
+		toggle.onValueChanged.AddListener((arg) => {
+			if(arg)
+			{
+				BaseProfile.instance.selectedDice = id;
+				Main.instance.customEvent("TapDice", "NumberDice", id.ToString());
+				transform.parent.GetComponent<RectTransform>().localScale = Vector2.one * 1.2f;
+			}
+			else
+				transform.parent.GetComponent<RectTransform>().localScale = Vector2.one;
+		});
+
+		if(id <= BaseProfile.instance.numOpenDice) // Если id кубика меньше или равно доступным кубикам игрока
+		{
+			toggle.interactable = true;
+			lockObj.SetActive(false); // Открываем кубик
+		}
+		else
+			toggle.interactable = false; // Закрываем кубик
+		
+		if(id == BaseProfile.instance.selectedDice)
+			toggle.isOn = true; // Выбираем выбранный кубик
+
+		// Эффект для открытого кубика
+		if(canShow && id == BaseProfile.instance.numOpenDice)
+		{
+			Show();
+		}
+	}
+
+	public void Show()
+	{
+		canShow = false;
+
+		i = 7;
+		light.anchoredPosition = -to; // Устанавливаем блик в начальное положение
+		StartCoroutine(ShowAnim()); // Начинаем анимацию блика
+		AnimScale();
+	}
+
+	void AnimScale()
+	{
+		LeanTween.scale(transf, Vector2.one * 1.05f, 0.3f).setIgnoreTimeScale(true).setOnComplete(() => {
+
+			LeanTween.scale(transf, Vector2.one, 0.3f).setIgnoreTimeScale(true).setOnComplete(() => {
+
+				AnimScale();
+			});
+		});
+	}
+
+	IEnumerator ShowAnim() // Корутина анимации блика
+	{
+		yield return new WaitForSeconds(i == 7 ? 1 : 3);
+
+		LeanTween.move(light, to, 0.6f).setIgnoreTimeScale(true).setOnComplete(() => {
+
+			light.anchoredPosition = -to;
+			StartCoroutine(ShowAnim());
+		});
+	}
+}

@@ -1,0 +1,48 @@
+/*
+ * Takes a snapshot of the static build settings held in PelraLiaInside when the object is
+ * constructed. Later changes to PelraLiaInside do not reach an existing instance, since the strings
+ * and bools are copied as values and the language array is copied into a new array.
+ */
+using System.Collections.Generic; 
+
+namespace DraviRa
+{
+    public class PelraLia
+    {
+        public string bundle;
+        public string innerID;
+        public string platform;
+        public string[] language;
+        public string payment;
+        public bool unlock;
+        public bool hasBanner;
+        public string build_type;
+
+        public bool _loaded;
+
+
+        public PelraLia()
+        {
+            bundle = PelraLiaInside.bundle;
+            innerID = PelraLiaInside.innerID;
+            platform = PelraLiaInside.platform;
+            if ((PelraLiaInside.language != null) && (PelraLiaInside.language.Length > 0))
+            {
+                language = new string[PelraLiaInside.language.Length];
+                PelraLiaInside.language.CopyTo(language, 0);
+            }
+            else
+            {
+                // A null or empty source both give a zero-length array, so language is never null
+                // after construction.
+                language = new string[0];
+            }
+            payment = PelraLiaInside.payment;
+            unlock = PelraLiaInside.unlock;
+            hasBanner = PelraLiaInside.hasBanner;
+            build_type = PelraLiaInside.build_type;
+
+            _loaded = PelraLiaInside._loaded;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+/*
+ * Declares a callback type that takes no arguments and returns nothing.
+ */
+namespace FennoLia {
+    public delegate void EmptyEventHandler();
+}

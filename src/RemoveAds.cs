@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class RemoveAds : MonoBehaviour {
+
+	void Start () {
+		
+	}
+
+	void Update () {
+	
+	}
+}
