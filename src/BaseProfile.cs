@@ -310,13 +310,13 @@ public class BaseProfile  {
     }
 
     /// <summary>
-    /// Reads the stars of level areaIndex*9 on each of eight passes and returns their total; for
-    /// areaIndex 2 that is level 18. LevelsTimeMode calls it with i-1 to price area i.
+    /// Adds up the stars of the eight levels from areaIndex*9 on; for areaIndex 2 that is levels
+    /// 18 to 25. LevelsTimeMode calls it with i-1 to price area i.
     /// </summary>
     public int GetAreaCoins(int areaIndex) {
         int result = 0;
         for(int i = 0; i < 8; i++) {
-            result += LevelManager.instance.GetLevelPrefs(areaIndex*9).stars;
+            result += LevelManager.instance.GetLevelPrefs(areaIndex*9 + i).stars;
         }
         return result;
     }

@@ -1,0 +1,46 @@
+/*
+ * A test screen of level buttons made from a prefab under this transform (its layout group places
+ * them). Buttons are numbered from oldButtonCounts, the count of buttons added so far; removing the
+ * last button steps it back, clearing keeps it (the grid version resets it).
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelScreenTest : MonoBehaviour
+{
+	public GameObject levelButtonPrefab;
+	public int startButtons = 10;
+
+	protected int oldButtonCounts;
+
+	public virtual void Start()
+	{
+		for (int i = 0; i < startButtons; i++)
+			AddLevelButton();
+	}
+
+	public virtual void AddLevelButton()
+	{
+		GameObject button = Instantiate(levelButtonPrefab, transform);
+		oldButtonCounts++;
+		button.name = "LevelButton " + oldButtonCounts;
+		Text label = button.GetComponentInChildren<Text>();
+		if (label != null)
+			label.text = oldButtonCounts.ToString();
+	}
+
+	public virtual void RemoveLevelButton()
+	{
+		if (transform.childCount == 0)
+			return;
+		// Removed at once, so the child count is right for the layout straight after.
+		DestroyImmediate(transform.GetChild(transform.childCount - 1).gameObject);
+		oldButtonCounts = Mathf.Max(0, oldButtonCounts - 1);
+	}
+
+	public virtual void RemoveAllButtons()
+	{
+		while (transform.childCount > 0)
+			DestroyImmediate(transform.GetChild(transform.childCount - 1).gameObject);
+	}
+}
