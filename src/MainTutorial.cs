@@ -33,7 +33,7 @@ public class MainTutorial : MonoBehaviour
 
 	IEnumerator Start()
 	{
-		if (BaseProfile.instance.TutorialShown)
+		if (BaseProfile.instance.TutorialShown || !BaseProfile.instance.isClassic)
 			yield break;
 		game = (MajongGame)Game.instance;
 		// Waits for the deal and the tiles' fly-in, during which no tile takes a tap.

@@ -20,7 +20,7 @@ public class UnityIAPShopPopup : MonoBehaviour
 		get { return _panel != null ? _panel : (_panel = GetComponent<PopupPanel>()); }
 	}
 
-	void Awake()
+	void Start()
 	{
 		for (int i = 0; i < buyButtons.Length; i++)
 		{

@@ -11,6 +11,7 @@ namespace Example
         {
             var blitz = World("Blitz").AddComponent<global::Blitz>();
             Transform c = Scene();
+            Image("PreviewBack", c).gameObject.AddComponent<LevelPreview>().canvas = c.GetComponent<RectTransform>();
             var preview = Add<GetPreview>("Preview", c);
             preview.GetComponent<RectTransform>().sizeDelta = new Vector2(600, 500);
             blitz.scoreText = Text("Score", c);

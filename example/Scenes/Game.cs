@@ -143,7 +143,7 @@ namespace Example
             Ui.Text("Text", noConnection.transform, "No connection");
             root.GetComponent<CheckConnect>().noConnection = noConnection;
 
-            // Tutorials: the first-launch classic one (MainTutorial's steps) and the first blitz game's popup.
+            // Tutorials: the first-launch classic one (MainTutorial's steps: the arrow leads through one pair, then a popup) and the first blitz game's popup.
             game.tutorialClassic = Ui.Go("TutorialClassic", ui, typeof(MainTutorial));
             Func<string, string, PopupPanel> tip = (n, text) =>
             {
@@ -153,11 +153,10 @@ namespace Example
             };
             game.tutorialClassic.GetComponent<MainTutorial>().steps = new[]
             {
-                new MainTutorial.Step { popup = tip("TutorialWelcome", "Remove the tiles in pairs of the same kind") },
                 new MainTutorial.Step { method = "ShowTutorial" },
                 new MainTutorial.Step { method = "SetArrow1" },
                 new MainTutorial.Step { method = "SetArrow2" },
-                new MainTutorial.Step { method = "SetArrow3", popup = tip("TutorialFree", "Only free tiles can be taken: nothing on top and one side open") },
+                new MainTutorial.Step { method = "SetArrow3", popup = tip("TutorialDone", "Well done! Clear the board in pairs of one kind (any two seasons or flowers), taking only free tiles: nothing on top, one side open") },
             };
             game.tutorialBlitz = Ui.Popup("TutorialBlitz", ui).gameObject;
             Ui.Text("Text", game.tutorialBlitz.transform, "Score pairs fast: the multiplier drains");

@@ -40,6 +40,7 @@ namespace Example
         {
             Button b = Button("LevelButton (" + index.ToString("00") + ")", parent);
             var lb = b.gameObject.AddComponent<MahjongLevelButton>();
+            lb.button = b;
             Transform t = b.transform;
             lb.number = Text("Number", t);
             lb.backMini = Image("BackMini", t);
@@ -54,6 +55,7 @@ namespace Example
             lb.BestTime = Go("BestTime", t);
             lb.bestTime = Text("Time", lb.BestTime.transform);
             lb.locker = Button("Locker", t).gameObject;
+            lb.locker.AddComponent<Locker>().lvlIndex = index;
         }
 
         static void BuildLevelsSimple()
@@ -85,7 +87,6 @@ namespace Example
             levels.scroll = Add<ScrollRect>("Scroll", c);
             GameObject map = Go("Map", levels.scroll.transform, typeof(MyContentSizeFitter));
             levels.scroll.content = map.GetComponent<RectTransform>();
-            RewardPopup reward = Reward(c);
             levels.areas = new GameObject[7];
             levels.areaLockers = new RectTransform[7];
             levels.areaCoinsText = new Text[7];
@@ -94,7 +95,6 @@ namespace Example
                 GameObject area = levels.areas[a] = Image("Area" + (a + 1), map.transform).gameObject;
                 levels.areaCoinsText[a] = Text("Coins", area.transform);
                 levels.areaLockers[a] = Image("Locker", area.transform).rectTransform;
-                for (int i = 0; i < 9; i++) LevelButton(area.transform, a * 9 + i, levels.previews, reward);
             }
         }
     }

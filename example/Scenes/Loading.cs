@@ -31,10 +31,18 @@ namespace Example
             string[] packs = { "Hint x10", "Pair x10", "Undo x10", "Shuffle x10", "All x15" };
             shopPopup.buyButtons = new Button[5];
             shopPopup.prices = new Text[5];
+            var grid = Go("Packs", shopPanel.transform, typeof(GridLayoutGroup)).AddComponent<DynamicGrid>();
+            grid.label = Text("Title", shopPanel.transform, "Shop").rectTransform;
+            grid.icons = new RectTransform[5];
+            grid.text = new RectTransform[5];
+            grid.buttons = new RectTransform[5];
             for (int i = 0; i < 5; i++)
             {
-                shopPopup.buyButtons[i] = Button("Buy" + (i + 1), shopPanel.transform, packs[i]);
-                shopPopup.prices[i] = Text("Price", shopPopup.buyButtons[i].transform);
+                Button b = shopPopup.buyButtons[i] = Button("Buy" + (i + 1), grid.transform, packs[i]);
+                shopPopup.prices[i] = Text("Price", b.transform);
+                grid.icons[i] = Image("Icon", b.transform, "pack" + i).rectTransform;
+                grid.text[i] = shopPopup.prices[i].rectTransform;
+                grid.buttons[i] = b.GetComponent<RectTransform>();
             }
             shop.shopPopup = shopPopup;
             PopupPanel progress = Popup("PurchaseProgress", t, false, typeof(LoadingPopup));
@@ -63,7 +71,6 @@ namespace Example
             var shopCanvas = sc.AddComponent<ShopCanvas>();
             var pc = sc.AddComponent<PopUpController>();
             var diceCheck = sc.AddComponent<DiceCheck>();
-            var achCheck = sc.AddComponent<AchivmentCheck>();
             sc.AddComponent<TouchController>();
             t = sc.transform;
 
@@ -145,6 +152,7 @@ namespace Example
             row.name = Text("Name", row.transform);
             row.discription = Text("Description", row.transform);
             row.sliderProgress = Slider("Progress", row.transform);
+            row.sliderProgress.interactable = false;
             row.textSliderProgress = Text("Percent", row.transform);
             row.imgCheck = Image("Check", row.transform).gameObject;
             row.imgCheck.SetActive(false);
@@ -164,8 +172,6 @@ namespace Example
             On(acPanel.onOpenPanel, ac.OnOpenPanel);
 
             achive.nameAchive = Text("Name", achive.transform);
-            achCheck.popUp = achive;
-            achCheck.OpenAchive = Button("OpenButton", achive.transform, "Open");
 
             pc.CollectionPanel = cp;
             pc.DicePanel = dice;

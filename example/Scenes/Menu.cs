@@ -36,6 +36,7 @@ namespace Example
             choise.blitz = Button("BlitzButton", choise.blitzObj.transform, "Blitz");
             choise.blitzText = choise.blitz.GetComponentInChildren<Text>();
             choise.onTheBtn = Image("Shine", choise.blitzObj.transform).gameObject;
+            choise.onTheBtn.AddComponent<Round>();
             On(Button("ModeButton", c, "Modes").onClick, () => Main.LoadSceneS("Mode", true), "LoadSceneS");
             Button achievements = Button("AchievementsButton", c, "Achievements", choise.OpenAchiv);
             achievements.interactable = false;

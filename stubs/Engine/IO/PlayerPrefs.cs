@@ -43,7 +43,7 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Remove(key); S.Strings[key] = value ?? ""; }
         public static bool HasKey(string key) { return S.Ints.ContainsKey(key) || S.Floats.ContainsKey(key) || S.Strings.ContainsKey(key); }
         public static void DeleteKey(string key) { Remove(key); }
-        public static void DeleteAll() { store = new Store(); dirty = true; }
+        public static void DeleteAll() { S.Ints.Clear(); S.Floats.Clear(); S.Strings.Clear(); dirty = true; }
 
         public static void Save()
         {
