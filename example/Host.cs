@@ -64,9 +64,10 @@ namespace Example
                         return "no input " + a[1];
                     case "set":
                         GameObject s = Target(Join(a, 1, a.Length - 1));
-                        if (s.GetComponent<Slider>() is Slider sl) sl.value = F(a[2]);
-                        else if (s.GetComponent<Scrollbar>() is Scrollbar sb) sb.value = F(a[2]);
-                        else return "not a slider: " + a[1];
+                        float v = F(a[a.Length - 1]);
+                        if (s.GetComponent<Slider>() is Slider sl) sl.value = v;
+                        else if (s.GetComponent<Scrollbar>() is Scrollbar sb) sb.value = v;
+                        else return "not a slider: " + Path(s);
                         return Step();
                     case "drag": return Drag(Join(a, 1, a.Length - 2), new Vector2(F(a[a.Length - 2]), F(a[a.Length - 1])));
                     case "pinch": EngineHost.Pinch(new Vector2(Screen.width / 2f, Screen.height / 2f), F(a[1])); return "";
@@ -87,7 +88,7 @@ namespace Example
         {
             if (Point(target) is Vector2 p) { EngineHost.ClickAt(p, button); return ""; }
             GameObject go = Target(target);
-            return EngineHost.ClickObject(go, button) ? Step() : "nothing to click at " + Path(go);
+            return EngineHost.ClickObject(go, button, ScreenPos(go)) ? Step() : "nothing to click at " + Path(go);
         }
 
         string Drag(string target, Vector2 delta)

@@ -25,6 +25,14 @@ namespace Example
         static T Get<T>(Component c) { return c.GetComponent<T>(); }
         static Text Label(Button b) { return b.GetComponentInChildren<Text>(true); }
 
+        /// <summary>A closed popup holding a message.</summary>
+        static PopupPanel Note(string name, Transform parent, string text, bool closeButton = true, params Type[] components)
+        {
+            PopupPanel p = Ui.Popup(name, parent, closeButton, components);
+            Ui.Text("Text", p.transform, text);
+            return p;
+        }
+
         static GameObject TilePrefab()
         {
             return EngineHost.Prefab(() =>
@@ -54,12 +62,12 @@ namespace Example
             game.background = Ui.Image("Background", ui, "bg0");
             game.background.gameObject.tag = "MainBackground";
             game.backs = Sprites("bg", 6);
-            game.tileSpritesBack = Sprites("back", 4);
+            game.tileSpritesBack = Sprites("back", 5); // one a tile set (dice1-5)
             game.tileSpritesType1 = Sprites(Kinds);
             game.tileSpritesType2 = Sprites(Kinds);
             game.tileSpritesType4 = Sprites(Kinds);
             game.tileSpritesType5 = Sprites(Kinds);
-            game.currentTiles = game.tileSpritesType1;
+            game.currentTiles = Sprites(Kinds); // the fifth set, which no case of MajongGame.Start replaces
             game.tilePrefab = TilePrefab();
             game.container = Ui.World("Board").transform;
             game.infinitPoint = Ui.World("InfinitPoint").transform;
@@ -104,6 +112,7 @@ namespace Example
             multi.particles = Ui.World("Particles", mult.transform, typeof(ParticleSystem), typeof(Renderer), typeof(ParticlesFix)).GetComponent<ParticleSystem>();
             multi.particles.gameObject.SetActive(false);
             game.slider = Ui.Slider("MultiplierSlider", blitz.transform, 0, 0, 1, v => multi.CheckMultiplier());
+            game.slider.interactable = false; // a gauge
 
             // Popups.
             PopupPanel pause = Ui.Popup("PausePopup", ui, true, typeof(PopupAudioController));
@@ -116,13 +125,11 @@ namespace Example
 
             game.finishPopup = FinishPopup(ui);
 
-            PopupPanel noTiles = Ui.Popup("NoTilesPopup", ui, false, typeof(NoTilesPopup));
-            Ui.Text("Text", noTiles.transform, "No more moves: undo or shuffle");
-            game.noTiles = noTiles;
+            game.noTiles = Note("NoTilesPopup", ui, "No more moves: undo or shuffle", false, typeof(NoTilesPopup));
+            Ui.On(game.noTiles.onPanelClosed, game.OpenEndPanel); // with no undo or shuffle left, the end-game popup follows
 
-            PopupPanel end = Ui.Popup("EndGamePopup", ui, false, typeof(EndGamePopUp));
+            PopupPanel end = Note("EndGamePopup", ui, "No moves left. Play again?", false, typeof(EndGamePopUp));
             EndGamePopUp eg = Get<EndGamePopUp>(end);
-            Ui.Text("Text", end.transform, "No moves left. Play again?");
             eg.btnYes = Ui.Button("YesButton", end.transform, "Play again");
             eg.btnNo = Ui.Button("NoButton", end.transform, "Leave");
             eg.buy1 = Ui.Button("Buy1", end.transform, "");
@@ -139,27 +146,19 @@ namespace Example
             check.popUp.nameAchive = Ui.Text("Name", achieved.transform);
             check.OpenAchive = Ui.Button("OpenButton", achieved.transform, "Open");
 
-            PopupPanel noConnection = Ui.Popup("NoConnectionPopup", ui);
-            Ui.Text("Text", noConnection.transform, "No connection");
-            root.GetComponent<CheckConnect>().noConnection = noConnection;
+            root.GetComponent<CheckConnect>().noConnection = Note("NoConnectionPopup", ui, "No connection");
 
-            // Tutorials: the first-launch classic one (MainTutorial's steps: the arrow leads through one pair, then a popup) and the first blitz game's popup.
+            // Tutorials: the first-launch classic one (the arrow leads through one pair, then a popup) and the first blitz game's popup.
             game.tutorialClassic = Ui.Go("TutorialClassic", ui, typeof(MainTutorial));
-            Func<string, string, PopupPanel> tip = (n, text) =>
-            {
-                PopupPanel p = Ui.Popup(n, game.tutorialClassic.transform);
-                Ui.Text("Text", p.transform, text);
-                return p;
-            };
             game.tutorialClassic.GetComponent<MainTutorial>().steps = new[]
             {
                 new MainTutorial.Step { method = "ShowTutorial" },
                 new MainTutorial.Step { method = "SetArrow1" },
                 new MainTutorial.Step { method = "SetArrow2" },
-                new MainTutorial.Step { method = "SetArrow3", popup = tip("TutorialDone", "Well done! Clear the board in pairs of one kind (any two seasons or flowers), taking only free tiles: nothing on top, one side open") },
+                new MainTutorial.Step { method = "SetArrow3", popup = Note("TutorialDone", game.tutorialClassic.transform,
+                    "Well done! Clear the board in pairs of one kind (any two seasons or flowers), taking only free tiles: nothing on top, one side open") },
             };
-            game.tutorialBlitz = Ui.Popup("TutorialBlitz", ui).gameObject;
-            Ui.Text("Text", game.tutorialBlitz.transform, "Score pairs fast: the multiplier drains");
+            game.tutorialBlitz = Note("TutorialBlitz", ui, "Score pairs fast: the multiplier drains").gameObject;
         }
 
         static PopupPanel FinishPopup(Transform ui)

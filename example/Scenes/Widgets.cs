@@ -15,6 +15,14 @@ namespace Example
             return EngineHost.Prefab(() => Ui.Button(name, null, name).gameObject);
         }
 
+        static Component Place(Component c, float x, float y, float size)
+        {
+            var rt = (RectTransform)c.transform;
+            rt.anchoredPosition = new Vector2(x, y);
+            rt.sizeDelta = new Vector2(size, size);
+            return c;
+        }
+
         static void Widgets()
         {
             Ui.Camera();
@@ -41,7 +49,8 @@ namespace Example
             Transform screens = Ui.Go("LevelScreens", ui).transform;
             foreach (var (name, type) in new[] { ("Grid", typeof(LevelScreenTestGrid)), ("Horizontal", typeof(LevelScreenTestHorizontal)), ("Vertical", typeof(LevelScreenTestVertical)) })
             {
-                GameObject go = Ui.Go("LevelScreen" + name, screens, typeof(GridLayoutGroup), type);
+                GameObject go = Ui.Go("LevelScreen" + name, screens, type);
+                if (type == typeof(LevelScreenTestGrid)) go.AddComponent<GridLayoutGroup>();
                 LevelScreenTest test = (LevelScreenTest)go.GetComponent(type);
                 test.levelButtonPrefab = LabelledPrefab("LevelButton");
                 Ui.Button(name + "Add", screens, name + " +", test.AddLevelButton);
@@ -52,10 +61,10 @@ namespace Example
             // Drag and drop: slot A takes any one object, slot B several but only the first item.
             Text dropped = Ui.Text("DropStatus", ui);
             DragNDropObject[] items = Enumerable.Range(1, 2).Select(i =>
-                Ui.Image("Item" + i, ui).gameObject.AddComponent<CanvasGroup>().gameObject.AddComponent<DragNDropObject>()).ToArray();
-            foreach (var (name, multiple, allowed) in new[] { ("SlotA", false, new DragNDropObject[0]), ("SlotB", true, new[] { items[0] }) })
+                Place(Ui.Image("Item" + i, ui), 300 * i - 450, 0, 100).gameObject.AddComponent<CanvasGroup>().gameObject.AddComponent<DragNDropObject>()).ToArray();
+            foreach (var (name, x, multiple, allowed) in new[] { ("SlotA", -150, false, new DragNDropObject[0]), ("SlotB", 150, true, new[] { items[0] }) })
             {
-                DragNDropPlaceholder slot = Ui.Image(name, ui).gameObject.AddComponent<DragNDropPlaceholder>();
+                DragNDropPlaceholder slot = Place(Ui.Image(name, ui), x, -300, 150).gameObject.AddComponent<DragNDropPlaceholder>();
                 slot.allowMultipleObjects = multiple;
                 slot.onlyAllowedObjects = allowed.Length > 0;
                 slot.allowedObjects = allowed;
@@ -71,12 +80,7 @@ namespace Example
             Ui.On(key.onKeyPresssed, () => keyText.text = "Space pressed");
 
             TutorialExtension tutorial = Ui.Add<TutorialExtension>("Tutorial", ui);
-            tutorial.stages = new[] { "Drag the items onto the slots", "Press Space" }.Select((t, i) =>
-            {
-                PopupPanel p = Ui.Popup("TutorialStage" + (i + 1), ui);
-                Ui.Text("Text", p.transform, t);
-                return p;
-            }).ToArray();
+            tutorial.stages = new[] { "Drag the items onto the slots", "Press Space" }.Select((t, i) => Note("TutorialStage" + (i + 1), ui, t)).ToArray();
             tutorial.delays = new[] { 0f, 0.5f };
 
             GameObject constructor = Ui.Go("SceneConstructor", ui, typeof(ReadSceneNames), typeof(SceneConstructor));

@@ -125,11 +125,13 @@ namespace UnityEngine
         }
 
         /// <summary>A click on go through the handlers Unity's event system calls; false if go can't be reached or nothing handles it.</summary>
-        public static bool ClickObject(GameObject go, int button = 0)
+        public static bool ClickObject(GameObject go, int button = 0, Vector2 position = default)
         {
             if (!Reachable(go)) return false;
-            PointerEventData e = Press(go, Vector2.zero, button);
+            MouseDown(position, button);
+            PointerEventData e = Press(go, position, button);
             Release(e, go, null);
+            MouseUp(position, button);
             return e.pointerPress != null;
         }
 
@@ -144,20 +146,21 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Presses at from, moves by delta in steps frames and lets go, a frame each. On go: the event system's
-        /// begin/drag/end handlers and the drop handler of dropTarget; with no go: the mouse alone (Input).
+        /// Presses at from, moves by delta in steps frames and lets go, a frame each, with the mouse (Input) following;
+        /// on go also the event system's begin/drag/end handlers and the drop handler of dropTarget.
         /// </summary>
         public static void DragObject(GameObject go, Vector2 from, Vector2 delta, int steps = 5, GameObject dropTarget = null)
         {
             bool events = Reachable(go);
+            MouseDown(from);
             PointerEventData e = events ? Press(go, from, 0) : null;
-            if (!events) MouseDown(from);
             Frame();
             Vector2 pos = from, step = delta / Mathf.Max(1, steps);
             for (int i = 0; i < steps; i++)
             {
                 pos += step;
-                if (!events) { MouseMove(pos); Frame(); continue; }
+                MouseMove(pos);
+                if (!events) { Frame(); continue; }
                 e.position = pos; e.delta = step;
                 if (!e.dragging && e.pointerDrag != null)
                 {
@@ -173,7 +176,7 @@ namespace UnityEngine
                 Frame();
             }
             if (events) { e.delta = Vector2.zero; Release(e, dropTarget ?? go, dropTarget); }
-            else MouseUp(pos);
+            MouseUp(pos);
             Frame();
         }
     }
