@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using Example;
 using UnityEngine;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -30,15 +31,27 @@ namespace Tests
             Debug.LogHandler = line => log.Add(line);
         }
 
-        /// <summary>The game's static fields back to their first values, as in a new process.</summary>
+        static List<(FieldInfo field, object value)> firstStatics;
+
+        /// <summary>
+        /// The game's static fields back to their first values, as in a new process: taken once after every type
+        /// initializer ran; an empty collection is replaced by a new one, an array by a copy.
+        /// </summary>
         static void ResetStatics(Assembly assembly)
         {
-            foreach (Type t in assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            if (firstStatics == null)
             {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                t.TypeInitializer?.Invoke(null, null);
+                firstStatics = new List<(FieldInfo, object)>();
+                foreach (Type t in assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+                {
+                    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral && !f.IsInitOnly) firstStatics.Add((f, f.GetValue(null)));
+                }
             }
+            foreach (var (f, value) in firstStatics)
+                f.SetValue(null, value is Array a ? a.Clone()
+                    : value is System.Collections.ICollection c && c.Count == 0 ? Activator.CreateInstance(value.GetType()) : value);
         }
 
         protected string Do(string command) { return host.Execute(command); }
@@ -51,6 +64,41 @@ namespace Tests
         {
             host.Start();
             Wait(seconds);
+        }
+
+        /// <summary>Prefs as after the first launch (tutorial seen), so the start goes to the menu.</summary>
+        protected static void TutorialSeen()
+        {
+            PlayerPrefs.SetInt("TutorialShown", 1);
+            PlayerPrefs.SetInt("firstLaunch", 0);
+            PlayerPrefs.Save();
+        }
+
+        protected static MajongGame Board { get { return (MajongGame)Game.instance; } }
+
+        /// <summary>A left click on an object, as the host's click delivers it, then one frame.</summary>
+        protected static void Click(GameObject go)
+        {
+            Vector2 at = go.transform is RectTransform || Camera.main == null ? (Vector2)go.transform.position : (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
+            Assert.True(EngineHost.ClickObject(go, 0, at), "nothing to click at " + go.name);
+            EngineHost.Frame();
+        }
+
+        /// <summary>Finds a free pair by the game's own rules and taps both tiles; false when there is none.</summary>
+        protected bool ClearPair()
+        {
+            MajongGame g = Board;
+            var free = g.tiles.Where(t => g.CanSelect(t)).ToList();
+            foreach (TileScript a in free)
+                foreach (TileScript b in free)
+                    if (a != b && g.AllowedTypes(a, b))
+                    {
+                        Click(a.tileButton.gameObject);
+                        Click(b.tileButton.gameObject);
+                        Wait(0.6f);
+                        return true;
+                    }
+            return false;
         }
 
         public virtual void Dispose()

@@ -1,0 +1,27 @@
+// Job 6: classic play, from the level screen to the finish popup and the next level.
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class ClassicPlayTests : GameTest
+    {
+        [Fact]
+        public void ClearingALevelPairByPairShowsTheFinishAndOpensTheNextLevel()
+        {
+            TutorialSeen();
+            StartGame();
+            Assert.Equal("Menu", Scene);
+            Assert.Equal("", Do("click ClassicButton"));
+            Wait(3);
+            Assert.Equal("LevelsGrid", Scene);
+            Do("click LevelButton (00)");
+            Wait(3);
+            Assert.Equal("Game", Scene);
+            while (Board.tiles.Count > 0) Assert.True(ClearPair(), "no free pair left");
+            Wait(2);
+            Assert.True(Board.finishPopup.isShowing);
+            Assert.True(LevelManager.instance.GetLevelPrefs(1).available);
+        }
+    }
+}
