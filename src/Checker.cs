@@ -97,9 +97,9 @@ public class Checker : MonoBehaviour
 	private IEnumerator _SendCards(int[] cards)
 	{
 		string cards_str = string.Empty;
-		for (int i = 0; i < CollectionPopup.nCards.Length; i++)
+		for (int i = 0; i < cards.Length; i++)
 		{
-			cards_str += ((i != CollectionPopup.nCards.Length - 1) ? (CollectionPopup.nCards[i] + " ") : string.Empty + CollectionPopup.nCards[i]);
+			cards_str += ((i != cards.Length - 1) ? (cards[i] + " ") : string.Empty + cards[i]);
 		}
 		WWWForm form = new WWWForm();
 		form.AddField("DEVICE_ID", BaseProfile.deviceID);
@@ -109,7 +109,6 @@ public class Checker : MonoBehaviour
 		{
 			yield return null;
 		}
-		PlayerPrefs.DeleteKey("cards_mass");
 		if (www.error == null)
 		{
 			if (www.text.Contains("error"))
@@ -118,6 +117,7 @@ public class Checker : MonoBehaviour
 				base.StartCoroutine(this._SendCards(cards));
 				yield break;
 			}
+			PlayerPrefs.DeleteKey("cards_mass");
 			www.Dispose();
 		}
 		else

@@ -4,10 +4,10 @@
  */
 using UnityEngine;
 
+[RequireComponent(typeof(AudioSource))]
 public class NTMusic : MonoBehaviour {
     public static NTMusic instance;
 
-    private AudioSource _source;
     private float _localVolume = 1f;
 
     public static float volume {
@@ -30,15 +30,7 @@ public class NTMusic : MonoBehaviour {
     }
 
     private AudioSource source {
-        get {
-            if (_source == null) {
-                _source = GetComponent<AudioSource>();
-                if (_source == null) {
-                    _source = gameObject.AddComponent<AudioSource>();
-                }
-            }
-            return _source;
-        }
+        get { return GetComponent<AudioSource>(); }
     }
 
     void Awake () {

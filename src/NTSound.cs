@@ -4,10 +4,10 @@
  */
 using UnityEngine;
 
+[RequireComponent(typeof(AudioSource))]
 public class NTSound : MonoBehaviour {
     public AudioClip clip;
 
-    private AudioSource _source;
 
     public static float volume {
         get { return PlayerPrefs.GetFloat("SoundVolume", 1f); }
@@ -18,15 +18,7 @@ public class NTSound : MonoBehaviour {
     }
 
     private AudioSource source {
-        get {
-            if (_source == null) {
-                _source = GetComponent<AudioSource>();
-                if (_source == null) {
-                    _source = gameObject.AddComponent<AudioSource>();
-                }
-            }
-            return _source;
-        }
+        get { return GetComponent<AudioSource>(); }
     }
 
     public static NTSound GetSound (string name) {

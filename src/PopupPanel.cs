@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
+[RequireComponent(typeof(CanvasGroup))]
 public class PopupPanel : MonoBehaviour {
     [Header ( "Popup" )]
     public Button closeButton;
@@ -26,7 +27,6 @@ public class PopupPanel : MonoBehaviour {
 
     private bool closing;
     private Action backAction;
-    private CanvasGroup canvasGroup;
     private LTDescr fadeTween;
 
     /// <summary>
@@ -101,15 +101,7 @@ public class PopupPanel : MonoBehaviour {
     }
 
     private CanvasGroup Group {
-        get {
-            if (canvasGroup == null) {
-                canvasGroup = GetComponent<CanvasGroup>();
-                if (canvasGroup == null) {
-                    canvasGroup = gameObject.AddComponent<CanvasGroup>();
-                }
-            }
-            return canvasGroup;
-        }
+        get { return GetComponent<CanvasGroup>(); }
     }
 
     private void StopFade () {

@@ -84,20 +84,31 @@ namespace Tests
             EngineHost.Frame();
         }
 
-        /// <summary>Finds a free pair by the game's own rules and taps both tiles; false when there is none.</summary>
+        /// <summary>
+        /// Taps a free matching pair, found by the game's own rules: the next pair of the deal's order (the order in
+        /// which the game took pairs off the full board, so following it never runs out of moves), else any; false when
+        /// there is none.
+        /// </summary>
         protected bool ClearPair()
         {
             MajongGame g = Board;
-            var free = g.tiles.Where(t => g.CanSelect(t)).ToList();
-            foreach (TileScript a in free)
-                foreach (TileScript b in free)
-                    if (a != b && g.AllowedTypes(a, b))
-                    {
-                        Click(a.tileButton.gameObject);
-                        Click(b.tileButton.gameObject);
-                        Wait(0.6f);
-                        return true;
-                    }
+            var order = (System.Collections.IEnumerable)typeof(MajongGame).GetField("replayFillOrder", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            TileScript At(object pair, string end)
+            {
+                object p = pair.GetType().GetField(end).GetValue(pair);
+                int F(string n) { return (int)p.GetType().GetField(n).GetValue(p); }
+                return g.tiles.FirstOrDefault(t => t.r == F("r") && t.c == F("c") && t.l == F("l"));
+            }
+            var pairs = order.Cast<object>().Select(p => (a: At(p, "tp1"), b: At(p, "tp2"))).Where(p => p.a != null && p.b != null).Take(1)
+                .Concat(g.tiles.SelectMany(a => g.tiles.Select(b => (a, b))));
+            foreach (var (a, b) in pairs)
+                if (a != b && g.CanSelect(a) && g.CanSelect(b) && g.AllowedTypes(a, b))
+                {
+                    Click(a.tileButton.gameObject);
+                    Click(b.tileButton.gameObject);
+                    Wait(0.6f);
+                    return true;
+                }
             return false;
         }
 
