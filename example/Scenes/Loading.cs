@@ -185,6 +185,7 @@ namespace Example
             var blitzChecker = World("BlitzChecker").AddComponent<BlitzChecker>();
             blitzChecker.final = ft;
             GameObject music = World("Music", null, typeof(AudioSource), typeof(NTMusic));
+            music.GetComponent<AudioSource>().loop = true;
             music.AddComponent<RandomMusic>().clips = new[] { Clip("Music1"), Clip("Music2") };
             GameObject sounds = World("Sounds");
             foreach (string s in new[] { "TileTap1", "TileTap2", "TileTap3", "Remove1", "Remove2", "Bonus1", "Bonus2", "Bonus3", "Bonus4",
