@@ -40,7 +40,6 @@ namespace UnityEngine
             if (t != null) { t.position = position; t.rotation = rotation; }
             return copy;
         }
-        public static Object Instantiate(Object original) { return Clone(original, null, false); }
 
         static Object Clone(Object original, Transform parent, bool worldPositionStays)
         {

@@ -73,7 +73,6 @@ namespace UnityEngine
             Build(build);
             int index = SceneIndex(name);
             foreach (MonoBehaviour m in Behaviours()) Call(m, "OnLevelWasLoaded", new object[] { index }, true);
-            SceneManagement.SceneManager.RaiseLoaded(name, index);
         }
 
         /// <summary>Runs a builder with activation held back, so fields are set before Awake and OnEnable, as when Unity loads.</summary>
