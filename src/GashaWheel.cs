@@ -22,7 +22,7 @@ public class GashaWheel : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             if(Mathf.Abs(soundAngle) >= maxVelocity / sectors)
                 soundAngle -= maxVelocity / sectors * Mathf.Sign(soundAngle);
 
-            while(Mathf.Abs(value) >= 180)
+            while(Mathf.Abs(value) > 180)
                 value -= maxVelocity * Mathf.Sign(value);
 
             transform.eulerAngles = Vector3.forward * value; // Здесь идет постоянное вращение
@@ -94,7 +94,7 @@ public class GashaWheel : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     {
         if(isDragging)
         {
-            while(Mathf.Abs(deltaAngle) >= 180)
+            while(Mathf.Abs(deltaAngle) > 180)
                 deltaAngle -= maxVelocity * Mathf.Sign(deltaAngle);
 
             angVelocity = 0.8f * angVelocity + velCheckSmooth * deltaAngle / Time.unscaledDeltaTime; // Смена скорости вращения
