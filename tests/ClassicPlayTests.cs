@@ -18,8 +18,7 @@ namespace Tests
             Do("click LevelButton (00)");
             Wait(3);
             Assert.Equal("Game", Scene);
-            while (Board.tiles.Count > 0) Assert.True(ClearPair(), "no free pair left");
-            Wait(2);
+            ClearBoard();
             Assert.True(Board.finishPopup.isShowing);
             Assert.True(LevelManager.instance.GetLevelPrefs(1).available);
         }

@@ -23,38 +23,6 @@ namespace Tests
         static PopupPanel Panel(string name) { return GameObject.Find(name).GetComponent<PopupPanel>(); }
         int Logged(string line) { return log.Count(l => l == line); }
 
-        void ClearBoard()
-        {
-            MajongGame g = Board;
-            var all = g.tiles.ToList();
-            var gone = new HashSet<TileScript>();
-            var plan = new List<(TileScript a, TileScript b)>();
-            var seen = new HashSet<string>();
-            bool Near(TileScript o, TileScript t, int dl, int dc) { return !gone.Contains(o) && o.l == t.l + dl && System.Math.Abs(o.r - t.r) < 2 && (dl == 1 ? System.Math.Abs(o.c - t.c) < 2 : o.c == t.c + dc); }
-            bool Free(TileScript t) { return !gone.Contains(t) && !all.Any(o => Near(o, t, 1, 0)) && (t.c == 0 || !all.Any(o => Near(o, t, 0, -2)) || !all.Any(o => Near(o, t, 0, 2))); }
-            bool Search()
-            {
-                if (gone.Count == all.Count) return true;
-                if (!seen.Add(string.Concat(all.Select(t => gone.Contains(t) ? '1' : '0')))) return false;
-                var free = all.Where(Free).ToList();
-                foreach (var (a, b) in free.SelectMany(a => free.Where(b => a != b && g.AllowedTypes(a, b)).Select(b => (a, b))).ToList())
-                {
-                    gone.Add(a); gone.Add(b); plan.Add((a, b));
-                    if (Search()) return true;
-                    plan.RemoveAt(plan.Count - 1); gone.Remove(a); gone.Remove(b);
-                }
-                return false;
-            }
-            Assert.True(Search(), "no way to clear the board");
-            foreach (var (a, b) in plan)
-            {
-                for (int i = 0; i < 40 && (g.isAnim || !g.CanSelect(a) || !g.CanSelect(b)); i++) Wait(0.05f);
-                Click(a.tileButton.gameObject);
-                Click(b.tileButton.gameObject);
-            }
-            Wait(2);
-        }
-
         public override void Dispose()
         {
             StandInStore.Pays = false;

@@ -112,6 +112,13 @@ namespace Tests
             return false;
         }
 
+        /// <summary>Clears the whole board pair by pair, then lets the finish come.</summary>
+        protected void ClearBoard()
+        {
+            while (Board.tiles.Count > 0) Assert.True(ClearPair(), "no free pair left");
+            Wait(2);
+        }
+
         public virtual void Dispose()
         {
             server.Stop();
