@@ -69,11 +69,11 @@ namespace Example
                         else if (s.GetComponent<Scrollbar>() is Scrollbar sb) sb.value = v;
                         else return "not a slider: " + Path(s);
                         return Step();
-                    case "drag": return Drag(Join(a, 1, a.Length - 2), new Vector2(F(a[a.Length - 2]), F(a[a.Length - 1])));
+                    case "drag": case "rdrag": return Drag(Join(a, 1, a.Length - 2), new Vector2(F(a[a.Length - 2]), F(a[a.Length - 1])), a[0] == "drag" ? 0 : 1);
                     case "pinch": EngineHost.Pinch(new Vector2(Screen.width / 2f, Screen.height / 2f), F(a[1])); return "";
                     case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true)); return Step();
                     case "focus": EngineHost.SendApplicationFocus(a[1] == "on"); return Step();
-                    default: return "unknown command: " + a[0] + " (wait, scene, load, list, texts, click, rclick, type, set, drag, pinch, key, focus)";
+                    default: return "unknown command: " + a[0] + " (wait, scene, load, list, texts, click, rclick, type, set, drag, rdrag, pinch, key, focus)";
                 }
             }
             catch (IndexOutOfRangeException) { return "missing argument: " + line; }
@@ -91,21 +91,27 @@ namespace Example
             return EngineHost.ClickObject(go, button, ScreenPos(go)) ? Step() : "nothing to click at " + Path(go);
         }
 
-        string Drag(string target, Vector2 delta)
+        string Drag(string target, Vector2 delta, int button)
         {
-            if (Point(target) is Vector2 p) { Swipe(p, delta); return ""; }
+            if (Point(target) is Vector2 p) { Swipe(p, delta, button); return ""; }
             GameObject go = Target(target);
             Vector2 from = ScreenPos(go), to = from + delta;
             GameObject drop = Walk().FirstOrDefault(g => !g.transform.IsChildOf(go.transform) && ExecuteEvents.CanHandle<IDropHandler>(g) && Contains(g, to));
-            EngineHost.DragObject(go, from, delta, 5, drop);
+            EngineHost.DragObject(go, from, delta, 5, drop, button, Over);
             return "";
         }
 
-        /// <summary>A drag on no control: the mouse and one finger (a swipe), pressed, moved in five frames, let go.</summary>
-        static void Swipe(Vector2 pos, Vector2 delta)
+        /// <summary>The topmost raycast target at p, as Unity's graphic raycaster finds it (the last drawn).</summary>
+        static GameObject Over(Vector2 p)
+        {
+            return Walk().LastOrDefault(g => g.GetComponent<Graphic>() is Graphic r && r.enabled && r.raycastTarget && Contains(g, p));
+        }
+
+        /// <summary>A drag on no control: the mouse (that button) and one finger (a swipe), pressed, moved in five frames, let go.</summary>
+        static void Swipe(Vector2 pos, Vector2 delta, int button)
         {
             Touch Finger(TouchPhase phase, Vector2 d) { return new Touch { position = pos, deltaPosition = d, phase = phase, tapCount = 1 }; }
-            EngineHost.MouseDown(pos);
+            EngineHost.MouseDown(pos, button);
             EngineHost.SetTouches(Finger(TouchPhase.Began, Vector2.zero));
             EngineHost.Frame();
             for (int i = 0; i < 5; i++)
@@ -115,7 +121,7 @@ namespace Example
                 EngineHost.SetTouches(Finger(TouchPhase.Moved, delta / 5));
                 EngineHost.Frame();
             }
-            EngineHost.MouseUp(pos);
+            EngineHost.MouseUp(pos, button);
             EngineHost.SetTouches(Finger(TouchPhase.Ended, Vector2.zero));
             EngineHost.Frame();
         }

@@ -136,6 +136,15 @@ public class Archive
                         PlayerPrefs.SetInt(keys[i], PlayerPrefs.GetInt(keys[i], 3) + int.Parse(countGift[i]));
                         PlayerPrefs.Save();
                     }
+                    if (Application.loadedLevelName == "Game")
+                    {
+                        MajongGame game = Game.instance as MajongGame;
+                        for (int i = 0; i < game.boughtBonusesLeft.Length; i++)
+                        {
+                            game.boughtBonusesLeft[i] = PlayerPrefs.GetInt("bonusLeft" + i);
+                        }
+                        game.UpdateBonusButtons();
+                    }
                 }
             }
 

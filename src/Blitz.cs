@@ -65,6 +65,7 @@ public class Blitz : Main {
         }
 
         StartCheck();
+        StartCoroutine(IEStartTrophy());
     }
 
     /// <summary>

@@ -10,7 +10,7 @@ public class BlitzChecker : MonoBehaviour {
 		inst = this;
 	}
 	void Update () {
-		if(t>=Time.unscaledDeltaTime)
+		if(t>0f)
 			t-=Time.unscaledDeltaTime;
 		if(t<0f)
 		{
@@ -111,8 +111,8 @@ public class BlitzChecker : MonoBehaviour {
 					break;
 				}
 			}
-			if(place>0 && place<=data.Count && data[place-1].COUNT_SCORE!=0)
-			final.Show(place, data[place-1].COUNT_SCORE);
+			if(place>0 && place<=data.Count && data[place-1].PREW_SCORE!=0)
+			final.Show(place, data[place-1].PREW_SCORE);
 			
 			www.Dispose ();
 			Checker.instance.SendAlreadyEntry();

@@ -156,11 +156,11 @@ public class Game : Main {
         
         if (success)
         {
-            FenriVo.EventManager.LevelWin ( "Game/lvl" + LevelManager.instance.currentLevel, "classic" );
+            FenriVo.EventManager.LevelWin ( "Game/lvl" + LevelManager.instance.currentLevel, BaseProfile.instance.isClassic ? "classic" : "blitz" );
         }
         else
         {
-            FenriVo.EventManager.LevelLose ( "Game/lvl" + LevelManager.instance.currentLevel, "classic" );
+            FenriVo.EventManager.LevelLose ( "Game/lvl" + LevelManager.instance.currentLevel, BaseProfile.instance.isClassic ? "classic" : "blitz" );
         }
         thisSuccess = success;
         Invoke("ShowFinish", delay);

@@ -50,6 +50,7 @@ public class GetPreview : MonoBehaviour {
     public Sprite[] tilesSpriteType1;
     public Sprite[] tilesSpriteType2;
     public Sprite[] tilesSpriteType3;
+    public Sprite[] tilesSpriteType4;
     public Sprite[] tilesSpriteType5;
 
     private List<Sprite> TileSprites = new  List<Sprite>();
@@ -138,6 +139,10 @@ public class GetPreview : MonoBehaviour {
 
                 case 4:
                     selectTilesSprite(tilesSpriteType5);
+                    break;
+
+                case 5:
+                    selectTilesSprite(tilesSpriteType4);
                     break;
             }
 

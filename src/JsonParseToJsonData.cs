@@ -68,6 +68,27 @@ public class JsonParseToJsonData : MonoBehaviour {
             Debug.LogError("ERROR! ParseToJsonData() Not set field \"COUNT_SCORE_ALLTIME\"");
         }
 
+        if(dataA.HasField("TIME_SPENDED")) {
+            data.TIME_SPENDED = int.Parse(dataA.GetField("TIME_SPENDED").str);
+        }
+        else if(LogField) {
+            Debug.LogError("ERROR! ParseToJsonData() Not set field \"TIME_SPENDED\"");
+        }
+
+        if(dataA.HasField("PREW_SCORE")) {
+            data.PREW_SCORE = int.Parse(dataA.GetField("PREW_SCORE").str);
+        }
+        else if(LogField) {
+            Debug.LogError("ERROR! ParseToJsonData() Not set field \"PREW_SCORE\"");
+        }
+
+        if(dataA.HasField("PREW_TIME_SPENDED")) {
+            data.PREW_TIME_SPENDED = int.Parse(dataA.GetField("PREW_TIME_SPENDED").str);
+        }
+        else if(LogField) {
+            Debug.LogError("ERROR! ParseToJsonData() Not set field \"PREW_TIME_SPENDED\"");
+        }
+
         if(dataA.HasField("TILES")) {
             data.TILES = int.Parse(dataA.GetField("TILES").str);
         }

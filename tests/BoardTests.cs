@@ -217,6 +217,9 @@ namespace Tests
             Do("click MenuButton");
             Wait(2);
             Assert.Equal("LevelsGrid", Scene);
+            Do("click LevelButton (00)");
+            Wait(3);
+            Assert.Equal("Game", Scene);
         }
     }
 }

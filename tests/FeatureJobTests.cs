@@ -66,7 +66,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AReachedAchievementGivesItsGiftPopsUpByNameAndIsListedChecked()
+        public void AReachedAchievementGivesItsGiftAtOncePopsUpByNameAndIsListedChecked()
         {
             PlayerPrefs.SetInt("BonusUsed", 49);
             OpenLevel();
@@ -75,6 +75,10 @@ namespace Tests
             Wait(1);
             Assert.Contains("AchievementPopup/Name: Hint of the Moon Rabbit", Texts());
             Assert.Equal(hints + 1, PlayerPrefs.GetInt("bonusLeft0"));
+            Do("click HintButton");
+            Wait(1);
+            Assert.Equal(hints, PlayerPrefs.GetInt("bonusLeft0"));
+            Assert.Contains("HintButton/Count/Text: " + hints + "\n", Texts());
             Assert.Equal("1", BaseProfile.instance.Achivements.Split(' ')[26]);
             Do("click OpenButton");
             Wait(1);
@@ -209,6 +213,16 @@ namespace Tests
             Assert.Equal(1, Logged("analytics: ButtonClick(Hint Bonus)"));
             ClearBoard();
             Assert.Equal(1, Logged("analytics: LevelWin(Game/lvl0, classic)"));
+            Do("click FinishPopup/MenuButton");
+            Wait(3);
+            Do("key Escape");
+            Wait(3);
+            Do("click BlitzButton");
+            Wait(3);
+            Do("click PlayButton");
+            Wait(3);
+            ClearBoard();
+            Assert.Equal(1, Logged("analytics: LevelWin(Game/lvl0, blitz)"));
         }
 
         [Fact]
@@ -228,9 +242,9 @@ namespace Tests
                 Wait(1);
             }
             Assert.True(Panel("TutorialDone").isShowing);
-            Assert.True(g.tiles.All(t => t.tileButton.interactable));
+            Assert.True(g.tiles.All(t => t.tileButton.interactable && g.CanSelect(t))); // every tile free: any order clears
             Do("click TutorialDone/CloseButton");
-            ClearBoard();
+            ClearBoard(dealOrder: false);
             string finish = Texts();
             Assert.Contains("Grid/Tutorial/Text: Tutorial complete", finish);
             Assert.DoesNotContain("Grid/Classic", finish);

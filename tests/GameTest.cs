@@ -66,6 +66,15 @@ namespace Tests
             Wait(seconds);
         }
 
+        /// <summary>Quits (prefs saved) and starts the game again as a new process on the same prefs.</summary>
+        protected void Relaunch()
+        {
+            PlayerPrefs.Save();
+            EngineHost.Reset();
+            ResetStatics(typeof(Main).Assembly);
+            StartGame();
+        }
+
         /// <summary>Prefs as after the first launch (tutorial seen), so the start goes to the menu.</summary>
         protected static void TutorialSeen()
         {
@@ -85,11 +94,11 @@ namespace Tests
         }
 
         /// <summary>
-        /// Taps a free matching pair, found by the game's own rules: the next pair of the deal's order (the order in
-        /// which the game took pairs off the full board, so following it never runs out of moves), else any; false when
-        /// there is none.
+        /// Taps a free matching pair, found by the game's own rules: with dealOrder the next pair of the deal's order (the
+        /// order in which the game took pairs off the full board, so following it never runs out of moves), else (or failing
+        /// that) the first in board order; false when there is none.
         /// </summary>
-        protected bool ClearPair()
+        protected bool ClearPair(bool dealOrder = true)
         {
             MajongGame g = Board;
             var order = (System.Collections.IEnumerable)typeof(MajongGame).GetField("replayFillOrder", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
@@ -99,7 +108,7 @@ namespace Tests
                 int F(string n) { return (int)p.GetType().GetField(n).GetValue(p); }
                 return g.tiles.FirstOrDefault(t => t.r == F("r") && t.c == F("c") && t.l == F("l"));
             }
-            var pairs = order.Cast<object>().Select(p => (a: At(p, "tp1"), b: At(p, "tp2"))).Where(p => p.a != null && p.b != null).Take(1)
+            var pairs = order.Cast<object>().Select(p => (a: At(p, "tp1"), b: At(p, "tp2"))).Where(p => p.a != null && p.b != null).Take(dealOrder ? 1 : 0)
                 .Concat(g.tiles.SelectMany(a => g.tiles.Select(b => (a, b))));
             foreach (var (a, b) in pairs)
                 if (a != b && g.CanSelect(a) && g.CanSelect(b) && g.AllowedTypes(a, b))
@@ -112,10 +121,10 @@ namespace Tests
             return false;
         }
 
-        /// <summary>Clears the whole board pair by pair, then lets the finish come.</summary>
-        protected void ClearBoard()
+        /// <summary>Clears the whole board pair by pair (see ClearPair), then lets the finish come.</summary>
+        protected void ClearBoard(bool dealOrder = true)
         {
-            while (Board.tiles.Count > 0) Assert.True(ClearPair(), "no free pair left");
+            while (Board.tiles.Count > 0) Assert.True(ClearPair(dealOrder), "no free pair left");
             Wait(2);
         }
 

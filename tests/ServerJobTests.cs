@@ -38,9 +38,11 @@ namespace Tests
         static void Unplug() { Environment.SetEnvironmentVariable("STANDIN_HOSTS", "8.8.8.8=127.0.0.1"); }
 
         [Fact]
-        public void LoginTakesThePlayerAndDateAndTheTournamentPlaceGivesCards()
+        public void LoginTakesThePlayerAndDateAndTheEndedDaysPlaceGivesCardsOnce()
         {
             GameServer.Player me = Seed(BaseProfile.deviceID, "7", "Ann Lee", 300);
+            Seed("b", "8", "Bob", 500);
+            foreach (GameServer.Player p in server.Players.Values) p.Day = "2025-03-09";
             me.Tiles = 3;
             me.Cards = new[] { 1, 0, 0, 0, 0, 0, 0, 0 };
             TutorialSeen();
@@ -50,8 +52,8 @@ namespace Tests
             Assert.InRange(Date.inst.t, Day, Day.AddSeconds(20));
             FinalTournamentPopup final = PopUpController.inst.FinalTournamentPanel;
             Assert.True(final.GetComponent<PopupPanel>().isShowing);
-            Assert.Equal("1", final.placeText.text);
-            Assert.InRange(CollectionPopup.nCards.Sum(), 11, 16);
+            Assert.Equal(("2", "Score: 300"), (final.placeText.text, final.ScoreText.text));
+            Assert.InRange(CollectionPopup.nCards.Sum(), 9, 10);
             Assert.Equal(CollectionPopup.nCards, me.Cards);
             Assert.True(me.AlreadyEntry);
             Do("click CompleteButton");
@@ -59,6 +61,26 @@ namespace Tests
             Assert.True(bonus.isShowing);
             Wait(4);
             Assert.False(bonus.isShowing);
+            Relaunch();
+            Wait(3);
+            Assert.False(PopUpController.inst.FinalTournamentPanel.GetComponent<PopupPanel>().isShowing);
+        }
+
+        [Fact]
+        public void APlayerInABlitzGameAtTheServersMidnightSeesTheEndedDaysPlace()
+        {
+            DateTime night = new DateTime(2025, 3, 10, 23, 59, 30);
+            server.Now = () => night.AddSeconds(Time.unscaledTime);
+            Seed(BaseProfile.deviceID, "1", "Me", 500);
+            Seed("b", "2", "Bob", 300);
+            ToBlitz();
+            Do("click PlayButton");
+            Wait(3);
+            PopupPanel final = PopUpController.inst.FinalTournamentPanel.GetComponent<PopupPanel>();
+            Assert.False(final.isShowing);
+            Wait(20);
+            Assert.True(final.isShowing);
+            Assert.Equal("1", PopUpController.inst.FinalTournamentPanel.placeText.text);
         }
 
         [Fact]
@@ -89,8 +111,10 @@ namespace Tests
             ClearPair();
             ClearPair();
             Assert.Equal(2 + 4, Board.score);
+            Multi label = Object.FindObjectOfType<Multi>();
+            Assert.Equal(("x3", true), (label.multiplier.text, label.particles.gameObject.activeSelf));
             Wait(80);
-            Assert.Equal(1, Board.multiplier);
+            Assert.Equal((1, "x1"), (Board.multiplier, label.multiplier.text));
             Unplug();
             while (ClearPair()) { }
             Wait(2);
@@ -113,7 +137,7 @@ namespace Tests
             Assert.Equal(8, faces.Count);
             Assert.All(faces, f => Assert.StartsWith("set2_", f));
             string texts = Texts();
-            Assert.Contains("Canvas/Score: Win the tournament of the day!", texts);
+            Assert.Contains("Canvas/Score: Tournament of the day: The Turtle", texts);
             Assert.Contains("Canvas/Countdown: Next level in 01:59:5", texts);
             Assert.True(GameObject.Find("Tutorial").activeSelf);
             Do("type NameInput Al");
@@ -153,9 +177,10 @@ namespace Tests
         }
 
         [Fact]
-        public void CollectionCardsOpenTheNextTileSetThatTheBlitzPreviewThenUses()
+        public void CollectionCardsOpenTheNextTileSetAndTheBlitzPreviewShowsEachOpenSet()
         {
-            Seed(BaseProfile.deviceID, "1", "Me").Cards = Enumerable.Repeat(2, 8).ToArray();
+            GameServer.Player me = Seed(BaseProfile.deviceID, "1", "Me");
+            (me.Tiles, me.Cards) = (4, Enumerable.Repeat(2, 8).ToArray());
             TutorialSeen();
             StartGame();
             Do("click CollectionButton");
@@ -166,14 +191,19 @@ namespace Tests
             Assert.True(PopUpController.inst.DicePanel.maskTutor.activeSelf);
             Do("click GetButton");
             Wait(0.5f);
-            Assert.Equal((3, 3), (BaseProfile.instance.numOpenDice, Me.Tiles));
+            Assert.Equal((5, 5), (BaseProfile.instance.numOpenDice, Me.Tiles));
             Assert.Equal(Enumerable.Repeat(1, 8), Me.Cards);
             Assert.True(GameObject.Find("GetDiceAnim").activeSelf);
+            Do("click GetDiceAnim/OkButton");
+            Assert.Null(GameObject.Find("GetDiceAnim"));
             Do("click BlitzButton");
             Wait(3);
-            Do("click dice3");
-            Assert.Equal(3, BaseProfile.instance.selectedDice);
-            Assert.All(Object.FindObjectOfType<GetPreview>().container.Cast<Transform>(), t => Assert.StartsWith("set3_", t.GetChild(0).GetComponent<Image>().sprite.name));
+            for (int set = 1; set <= 5; set++)
+            {
+                Do("click dice" + set);
+                Assert.Equal(set, BaseProfile.instance.selectedDice);
+                Assert.All(Object.FindObjectOfType<GetPreview>().container.Cast<Transform>(), t => Assert.StartsWith("set" + set + "_", t.GetChild(0).GetComponent<Image>().sprite.name));
+            }
         }
     }
 }

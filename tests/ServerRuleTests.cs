@@ -38,11 +38,14 @@ namespace Tests
             JsonData login = Parse(server.Handle("/Get_LoginRequest", form));
             Assert.Equal(("1", "Ann Lee", 4, "1.0.0", true), (login.UID, WWW.UnEscapeURL(login.NAME), login.TILES, login.VERSION, login.EXIST));
             Assert.Equal(p.Cards, login.CARDS);
-            Seed("d2", "2", "Bo Bo", 7);
+            GameServer.Player yesterday = Seed("d2", "2", "Bo Bo", 7);
+            (yesterday.Day, yesterday.DayTime) = ("2025-03-09", 9);
             string[] rows = server.Handle("/Get_AllUsersScore", form).Split(' ');
             Assert.Equal(2, rows.Length);
             JsonData row = Parse(rows[0]);
-            Assert.Equal((40, 40, 40, null), (row.COUNT_SCORE, row.COUNT_SCORE_MONTH, row.COUNT_SCORE_ALLTIME, row.CARDS));
+            Assert.Equal((40, 5, 40, 40, null), (row.COUNT_SCORE, row.TIME_SPENDED, row.COUNT_SCORE_MONTH, row.COUNT_SCORE_ALLTIME, row.CARDS));
+            row = Parse(rows[1]);
+            Assert.Equal((0, 7, 9), (row.COUNT_SCORE, row.PREW_SCORE, row.PREW_TIME_SPENDED));
             Assert.False(Parse(server.Handle("/Get_DailyActivity", form)).ALREADY_ENTRY);
             Assert.Equal(new[] { 3, -1 }, Parse("{\"CARDS\":[3.9,-1.5]}").CARDS);
             Assert.Throws<FormatException>(() => Parse("{\"TILES\":\"x\"}"));

@@ -75,9 +75,11 @@ namespace Tests
             OpenBuilder();
             Board(10, 2, 0);
             Assert.Equal(("0/0", 1, 20), (builder.drawLevelText.text, builder.content.childCount, builder.content.GetChild(0).childCount));
-            foreach (int x in new[] { 0, 2, 4, 6, 8 }) Draw(x, 0, 0);
+            Do("drag Layer 0/Cell(Clone) 180 0"); // over the row: a tile on each cell where one fits
             Assert.Equal(("5", "2"), Counts());
-            Erase(8, 0, 0);
+            Do("rdrag Layer 0/Cell(Clone) 180 0");
+            Assert.Equal(("0", "0"), Counts());
+            Do("drag Layer 0/Cell(Clone) 120 0");
             Assert.Equal(("4", "2"), Counts());
 
             Do("type LevelIndex 101");

@@ -60,7 +60,8 @@ namespace Example
             preview.tilesSpriteType1 = Sprites("set1_", 42);
             preview.tilesSpriteType2 = Sprites("set2_", 42);
             preview.tilesSpriteType3 = Sprites("set3_", 42);
-            preview.tilesSpriteType5 = Sprites("set5_", 42);
+            preview.tilesSpriteType5 = Sprites("set4_", 42); // the fourth set
+            preview.tilesSpriteType4 = Sprites("set5_", 42); // the fifth set
 
             // Rating: day, month and all time, up to 50 rows from a template row.
             var rating = World("Rating").AddComponent<RatingPopup>();

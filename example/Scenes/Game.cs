@@ -105,13 +105,15 @@ namespace Example
             game.scoreText = Ui.Text("Score", blitz.transform, "0");
             GameObject mult = Ui.Go("Multiplier", blitz.transform, typeof(Animator), typeof(Multi));
             game.multiplierAnim = mult.GetComponent<Animator>();
+            game.multiplierAnim.clipEvents["Animation"] = new[] { "CheckMultiplier", "StartParticles" };
+            game.multiplierAnim.clipEvents["AnimationMinus"] = new[] { "CheckMultiplier" };
             game.multiplierTransform = (RectTransform)mult.transform;
             Multi multi = mult.GetComponent<Multi>();
             multi.multiplier = Ui.Text("Value", mult.transform, "x1");
             multi.multiplier2 = Ui.Text("Previous", mult.transform, "x1");
             multi.particles = Ui.World("Particles", mult.transform, typeof(ParticleSystem), typeof(Renderer), typeof(ParticlesFix)).GetComponent<ParticleSystem>();
             multi.particles.gameObject.SetActive(false);
-            game.slider = Ui.Slider("MultiplierSlider", blitz.transform, 0, 0, 1, v => multi.CheckMultiplier());
+            game.slider = Ui.Slider("MultiplierSlider", blitz.transform, 0, 0, 1);
             game.slider.interactable = false; // a gauge
 
             // Popups.

@@ -10,6 +10,7 @@ namespace Example
         static void BuildLevelsGrid()
         {
             var levels = World("LevelsGrid").AddComponent<global::LevelsGrid>();
+            levels.gameObject.AddComponent<timescale>();
             Transform c = Scene();
             levels.numStars = Text("NumStars", c);
             levels.previews = Sprites("preview", 90);

@@ -117,6 +117,7 @@ namespace Example
             GameObject anim = Image("GetDiceAnim", cpt).gameObject;
             anim.SetActive(false);
             cp.controller = anim.AddComponent<Animator>();
+            cp.controller.clipEvents["Close"] = new[] { "Close" };
             anim.AddComponent<AnimGetNewDice>();
             cp.tile = Image("Tile", anim.transform);
             cp.type = Image("Type", anim.transform);

@@ -16,7 +16,7 @@ namespace GameServer
     public class Player
     {
         public string Uid, Name = "Player", Day, Month;
-        public int Tiles = 2, DayScore, DayTime, MonthScore, AllTimeScore;
+        public int Tiles = 2, DayScore, DayTime, PrevScore, PrevTime, MonthScore, AllTimeScore;
         public int[] Cards = new int[8];
         public bool AlreadyEntry;
     }
@@ -118,12 +118,13 @@ namespace GameServer
                 {
                     case "/Get_DailyLevel":
                     case "/checkLevel": return DailyLevel(now);
-                    case "/Get_NextLevelDelay": return ((long)(now.Date.AddDays(1) - now).TotalMilliseconds).ToString();
+                    case "/Get_NextLevelDelay": return Math.Ceiling((now.Date.AddDays(1) - now).TotalMilliseconds).ToString();
                     case "/Get_Date": return "{\"DateTime\":\"" + now.Day + ":" + (now.Month - 1) + ":" + now.Year + "-" + now.Hour + ":" + now.Minute + ":" + now.Second + "\"}";
                     case "/Get_AllUsersScore":
                         foreach (var q in Players.Values) Roll(q, now);
                         return string.Join(" ", Players.Values.Select(q => "{\"UID\":\"" + q.Uid + "\",\"NAME\":\"" + Uri.EscapeDataString(q.Name) +
-                            "\",\"COUNT_SCORE\":\"" + q.DayScore + "\",\"COUNT_SCORE_MONTH\":\"" + q.MonthScore + "\",\"COUNT_SCORE_ALLTIME\":\"" + q.AllTimeScore + "\"}"));
+                            "\",\"COUNT_SCORE\":\"" + q.DayScore + "\",\"TIME_SPENDED\":\"" + q.DayTime +
+                            "\",\"PREW_SCORE\":\"" + q.PrevScore + "\",\"PREW_TIME_SPENDED\":\"" + q.PrevTime + "\",\"COUNT_SCORE_MONTH\":\"" + q.MonthScore + "\",\"COUNT_SCORE_ALLTIME\":\"" + q.AllTimeScore + "\"}"));
                 }
                 bool exist = Players.TryGetValue(id, out var p);
                 if (path == "/Get_LoginRequest" && !exist) Players[id] = p = new Player { Uid = (Players.Count + 1).ToString() };
@@ -163,11 +164,18 @@ namespace GameServer
             }
         }
 
-        // A new day clears the day's score and entry, a new month the month's score.
+        // A new day moves the ended day's score and time to the previous day's (none when the player missed a day),
+        // then clears the day's score and entry; a new month clears the month's score.
         static void Roll(Player p, DateTime now)
         {
             string day = now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), month = now.ToString("yyyy-MM", CultureInfo.InvariantCulture);
-            if (p.Day != day) { p.Day = day; p.DayScore = p.DayTime = 0; p.AlreadyEntry = false; }
+            if (p.Day != day)
+            {
+                bool yesterday = p.Day == now.AddDays(-1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                p.PrevScore = yesterday ? p.DayScore : 0;
+                p.PrevTime = yesterday ? p.DayTime : 0;
+                p.Day = day; p.DayScore = p.DayTime = 0; p.AlreadyEntry = false;
+            }
             if (p.Month != month) { p.Month = month; p.MonthScore = 0; }
         }
 

@@ -55,14 +55,15 @@ namespace UnityEngine
         internal string Body { get { return string.Join("&", fields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value))); } }
     }
 
-    /// <summary>A request done at once, in the constructor, so it never races the frames.</summary>
+    /// <summary>A request made at once, in the constructor, so it never races the frames; as in Unity, it is done from the next frame.</summary>
     public sealed class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(10) };
 
         public string text { get; private set; } = "";
         public string error { get; private set; }
-        public bool isDone { get; private set; } = true;
+        readonly int frame = Time.frameCount;
+        public bool isDone { get { return Time.frameCount > frame; } }
 
         public WWW(string url, WWWForm form)
         {

@@ -145,15 +145,27 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>Pointer exit and enter as the pointer moves from e.pointerEnter onto go, short of their common ancestors.</summary>
+        static void Hover(PointerEventData e, GameObject go)
+        {
+            if (go == e.pointerEnter) return;
+            for (Transform t = e.pointerEnter == null ? null : e.pointerEnter.transform; t != null && (go == null || !go.transform.IsChildOf(t)); t = t.parent)
+                ExecuteEvents.Execute(t.gameObject, e, ExecuteEvents.pointerExitHandler);
+            for (Transform t = go == null ? null : go.transform; t != null && (e.pointerEnter == null || !e.pointerEnter.transform.IsChildOf(t)); t = t.parent)
+                ExecuteEvents.Execute(t.gameObject, e, ExecuteEvents.pointerEnterHandler);
+            e.pointerEnter = go;
+        }
+
         /// <summary>
-        /// Presses at from, moves by delta in steps frames and lets go, a frame each, with the mouse (Input) following;
-        /// on go also the event system's begin/drag/end handlers and the drop handler of dropTarget.
+        /// Presses button at from, moves by delta in steps frames and lets go, a frame each, with the mouse (Input) following;
+        /// on go also the event system's begin/drag/end handlers and the drop handler of dropTarget; over (the host's raycast)
+        /// names what is under a point, and each object the path passes gets pointer enter/exit.
         /// </summary>
-        public static void DragObject(GameObject go, Vector2 from, Vector2 delta, int steps = 5, GameObject dropTarget = null)
+        public static void DragObject(GameObject go, Vector2 from, Vector2 delta, int steps = 5, GameObject dropTarget = null, int button = 0, System.Func<Vector2, GameObject> over = null)
         {
             bool events = Reachable(go);
-            MouseDown(from);
-            PointerEventData e = events ? Press(go, from, 0) : null;
+            MouseDown(from, button);
+            PointerEventData e = events ? Press(go, from, button) : null;
             Frame();
             Vector2 pos = from, step = delta / Mathf.Max(1, steps);
             for (int i = 0; i < steps; i++)
@@ -162,6 +174,7 @@ namespace UnityEngine
                 MouseMove(pos);
                 if (!events) { Frame(); continue; }
                 e.position = pos; e.delta = step;
+                for (int k = 1, n = (int)step.magnitude + 1; over != null && k <= n; k++) Hover(e, over(pos - step + step * k / n));
                 if (!e.dragging && e.pointerDrag != null)
                 {
                     if (e.pointerPress != e.pointerDrag)
@@ -176,7 +189,7 @@ namespace UnityEngine
                 Frame();
             }
             if (events) { e.delta = Vector2.zero; Release(e, dropTarget ?? go, dropTarget); }
-            MouseUp(pos);
+            MouseUp(pos, button);
             Frame();
         }
     }

@@ -80,10 +80,16 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Moves nothing; Play runs the events of the state's clip, given by the scene as a clip asset gives them, by SendMessage.</summary>
     public sealed class Animator : Behaviour
     {
         public float speed = 1f;
-        public void Play(string stateName) { }
+        public readonly System.Collections.Generic.Dictionary<string, string[]> clipEvents = new System.Collections.Generic.Dictionary<string, string[]>();
+        public void Play(string stateName)
+        {
+            if (isActiveAndEnabled && clipEvents.TryGetValue(stateName, out string[] events))
+                foreach (string e in events) SendMessage(e);
+        }
     }
 
     public sealed class AudioClip : Object
