@@ -42,7 +42,7 @@ public class Archive
         int j = 0;
         foreach (var item in m_Achivements)
         {
-            if (values[j++] == 1.ToString())
+            if (j < values.Length && values[j++] == 1.ToString())
                 item.Value.SetUnloked();
         }
     }

@@ -145,6 +145,7 @@ public class Blitz : Main {
         {
             if (www.text.Contains("error"))
             {
+                www.Dispose();
                 // A response body containing the word error also leaves the texts as they are.
                 yield break;
             }
@@ -163,6 +164,10 @@ public class Blitz : Main {
             }
             numberText.text = string.Empty;
             Debug.Log(data.Count);
+            www.Dispose();
+        }
+        else
+        {
             www.Dispose();
         }
     }

@@ -39,11 +39,16 @@ public class BlitzChecker : MonoBehaviour {
 		if (www.error == null) {
 			if(www.text.Contains("error"))
 			{
+				www.Dispose ();
 				yield break;
 			}
 
 			t = float.Parse(www.text)*0.001f;
 			Debug.Log("TAKE DATA "+www.text);
+			www.Dispose ();
+		}
+		else
+		{
 			www.Dispose ();
 		}
 	}
@@ -62,6 +67,7 @@ public class BlitzChecker : MonoBehaviour {
 		if (www.error == null) {
 			if(www.text.Contains("error"))
 			{
+				www.Dispose ();
 				yield break;
 			}
 			AMJSONObject dataA=new  AMJSONObject(www.text, false);
@@ -76,7 +82,10 @@ public class BlitzChecker : MonoBehaviour {
 			
 			www.Dispose ();
 		}
-
+		else
+		{
+			www.Dispose ();
+		}
 	}
 
 	IEnumerator IECheckPlace()
@@ -93,6 +102,7 @@ public class BlitzChecker : MonoBehaviour {
 		{
 			if(www.text.Contains("error"))
 			{
+				www.Dispose ();
 				yield break;
 			}
 			string[] json=www.text.Split(' ');
@@ -103,6 +113,7 @@ public class BlitzChecker : MonoBehaviour {
 				data.Add(JsonParseToJsonData.ParseToJsonData(dataA));
 			}
 			data.Sort(sortMass);
+			place=0;
 			for(int i=0; i<data.Count; i++)
 			{
 				if(data[i].UID==BaseProfile.instance.uid)
@@ -116,6 +127,10 @@ public class BlitzChecker : MonoBehaviour {
 			
 			www.Dispose ();
 			Checker.instance.SendAlreadyEntry();
+		}
+		else
+		{
+			www.Dispose ();
 		}
 	}
 

@@ -26,6 +26,7 @@ public class CheckConnect : MonoBehaviour
 		{
 			if (www.text.Contains("error"))
 			{
+				www.Dispose();
 				if (Application.loadedLevelName == "Blitz" || (Application.loadedLevelName == "Game" && !BaseProfile.instance.isClassic))
 				{
 					this.noConnection.OpenPanel(false);
@@ -38,9 +39,13 @@ public class CheckConnect : MonoBehaviour
 			}
 			www.Dispose();
 		}
-		else if (Application.loadedLevelName == "Blitz" || (Application.loadedLevelName == "Game" && !BaseProfile.instance.isClassic))
+		else
 		{
-			this.noConnection.OpenPanel(false);
+			www.Dispose();
+			if (Application.loadedLevelName == "Blitz" || (Application.loadedLevelName == "Game" && !BaseProfile.instance.isClassic))
+			{
+				this.noConnection.OpenPanel(false);
+			}
 		}
 		yield break;
 	}

@@ -51,12 +51,20 @@ public class Checker : MonoBehaviour
 		{
 			if (www.text.Contains("error"))
 			{
+				www.Dispose();
 				yield return new WaitForSeconds(2f);
 				base.StartCoroutine(this._SendScore(score, timeSpend));
 				yield break;
 			}
-			this.score_list.Remove(score);
-			this.time_list.Remove(timeSpend);
+			for (int i = 0; i < this.score_list.Count; i++)
+			{
+				if (this.score_list[i] == score && this.time_list[i] == timeSpend)
+				{
+					this.score_list.RemoveAt(i);
+					this.time_list.RemoveAt(i);
+					break;
+				}
+			}
 			PlayerPrefsX.SetIntArray("score_list", this.score_list.ToArray());
 			PlayerPrefsX.SetIntArray("time_list", this.time_list.ToArray());
 			PlayerPrefs.Save();
@@ -64,6 +72,7 @@ public class Checker : MonoBehaviour
 		}
 		else
 		{
+			www.Dispose();
 			yield return new WaitForSeconds(2f);
 			base.StartCoroutine(this._SendScore(score, timeSpend));
 		}
@@ -113,6 +122,7 @@ public class Checker : MonoBehaviour
 		{
 			if (www.text.Contains("error"))
 			{
+				www.Dispose();
 				yield return new WaitForSeconds(2f);
 				base.StartCoroutine(this._SendCards(cards));
 				yield break;
@@ -122,6 +132,7 @@ public class Checker : MonoBehaviour
 		}
 		else
 		{
+			www.Dispose();
 			yield return new WaitForSeconds(2f);
 			base.StartCoroutine(this._SendCards(cards));
 		}
@@ -147,6 +158,7 @@ public class Checker : MonoBehaviour
 		{
 			if (www.text.Contains("error"))
 			{
+				www.Dispose();
 				yield return new WaitForSeconds(2f);
 				base.StartCoroutine(this._SendNumTiles());
 				yield break;
@@ -155,6 +167,7 @@ public class Checker : MonoBehaviour
 		}
 		else
 		{
+			www.Dispose();
 			yield return new WaitForSeconds(2f);
 			base.StartCoroutine(this._SendNumTiles());
 		}
@@ -180,6 +193,7 @@ public class Checker : MonoBehaviour
 		{
 			if (www.text.Contains("error"))
 			{
+				www.Dispose();
 				yield return new WaitForSeconds(2f);
 				base.StartCoroutine(this._SendAlreadyEntry());
 				yield break;
@@ -188,6 +202,7 @@ public class Checker : MonoBehaviour
 		}
 		else
 		{
+			www.Dispose();
 			yield return new WaitForSeconds(2f);
 			base.StartCoroutine(this._SendAlreadyEntry());
 		}

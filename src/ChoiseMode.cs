@@ -129,6 +129,7 @@ public class ChoiseMode : MonoBehaviour
 		{
 			if (www.text.Contains("error"))
 			{
+				www.Dispose();
 				this.loading.ClosePanel();
 				if (!this.noInet.isShowing)
 				{
@@ -145,6 +146,7 @@ public class ChoiseMode : MonoBehaviour
 		}
 		else
 		{
+			www.Dispose();
 			if (!this.noInet.isShowing)
 			{
 				this.noInet.OpenPanel(false);

@@ -59,6 +59,7 @@ public class Date : MonoBehaviour {
             if (img.text.Contains("error")) {
 
                 Debug.Log("error: " + img.text);
+                img.Dispose();
                 yield return new WaitForSeconds(2f);
                 // The retry starts a new coroutine and yield break ends this one, so only one
                 // request chain stays alive.
@@ -71,6 +72,7 @@ public class Date : MonoBehaviour {
             img.Dispose();
         }
         else {
+            img.Dispose();
             // Если произошла ошибка получения данных, вызываем метод еще раз, через две секунды.
             yield return new WaitForSeconds(2f);
             StartCoroutine(GetDate());

@@ -17,17 +17,8 @@ public class DiceScript : MonoBehaviour
 
 	void Awake()
 	{
-		
-	}
-
-	void OnEnable()
-	{
-		transf = GetComponent<RectTransform>();
-
-		lockObj = transform.FindChild("Lock").gameObject;
+		// Once, so that each enable does not add the handler again.
 		toggle = GetComponent<Toggle>();
-		id = int.Parse(name.Substring("dice".Length));
-
 		toggle.onValueChanged.AddListener((arg) => {
 			if(arg)
 			{
@@ -38,6 +29,14 @@ public class DiceScript : MonoBehaviour
 			else
 				transform.parent.GetComponent<RectTransform>().localScale = Vector2.one;
 		});
+	}
+
+	void OnEnable()
+	{
+		transf = GetComponent<RectTransform>();
+
+		lockObj = transform.FindChild("Lock").gameObject;
+		id = int.Parse(name.Substring("dice".Length));
 
 		if(id <= BaseProfile.instance.numOpenDice) // Если id кубика меньше или равно доступным кубикам игрока
 		{
@@ -81,6 +80,7 @@ public class DiceScript : MonoBehaviour
 	IEnumerator ShowAnim() // Корутина анимации блика
 	{
 		yield return new WaitForSeconds(i == 7 ? 1 : 3);
+		i--;
 
 		LeanTween.move(light, to, 0.6f).setIgnoreTimeScale(true).setOnComplete(() => {
 

@@ -81,8 +81,14 @@ public class FileDialogExt : MonoBehaviour {
 			}
 		}
 
-		string[] dirs;
-		dirs = Directory.GetDirectories(path);
+		string[] dirs, files;
+		try {
+			dirs = Directory.GetDirectories(path);
+			files = Directory.GetFiles(path);
+		} catch (Exception) {
+			// An unreadable or missing folder lists only the way up.
+			dirs = files = new string[0];
+		}
 
 		foreach (var d in dirs) {
 			if (CheckFolder(d)) {
@@ -90,7 +96,6 @@ public class FileDialogExt : MonoBehaviour {
 				paths.Add(new PathInfo(false, d + Path.DirectorySeparatorChar));
 			}
 		}
-		string[] files = Directory.GetFiles(path);
 		foreach (var f in files) {
 			if (extensions.Length == 0) {
 				dialogPopup.entries.Add(GetName(f));
@@ -176,7 +181,8 @@ public class FileDialogExt : MonoBehaviour {
 			rootPath += "Pictures";
 			break;
 		}
-		rootPath += Path.DirectorySeparatorChar;
+		if (!rootPath.EndsWith(Path.DirectorySeparatorChar.ToString()))
+			rootPath += Path.DirectorySeparatorChar;
 		return rootPath;
 	}
 }

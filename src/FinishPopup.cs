@@ -97,6 +97,11 @@ public class FinishPopup : MonoBehaviour {
 			s = new DateSaver(System.DateTime.Now);
 			BaseProfile.instance.DateMood = s.ToString();
 		}
+		else if (hours >= 48)
+		{
+			s = new DateSaver(System.DateTime.Now);
+			BaseProfile.instance.DateMood = s.ToString();
+		}
 		if (BaseProfile.instance.firstLaunch)
 		{
 			BaseProfile.instance.DateMood = s.ToString();

@@ -212,6 +212,7 @@ public class GashaWheel : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         {
             isDragging = true;
             startAngle = prevAngle = GetTouchAngle(eventData);
+            startAngle -= wheelAngle;
         }
     }
 

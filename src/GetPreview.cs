@@ -326,6 +326,7 @@ public class GetPreview : MonoBehaviour {
         {
             if (www.text.Contains("error"))
             {
+                www.Dispose();
                 yield break;
             }
 
@@ -341,6 +342,10 @@ public class GetPreview : MonoBehaviour {
             }
 
 
+            www.Dispose();
+        }
+        else
+        {
             www.Dispose();
         }
     }

@@ -35,7 +35,7 @@ public class HolidayUIChanger : MonoBehaviour
 
         startDate = new DateTime(year, 12, 1);
         endDate = new DateTime(year + 1, 1, 31);
-        isHoliday = DateTime.Now >= startDate && DateTime.Now <= endDate;
+        isHoliday = DateTime.Now >= startDate && DateTime.Now.Date <= endDate;
     }
 
     void Awake()

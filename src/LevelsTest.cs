@@ -1,7 +1,7 @@
 /*
  * Saves level unlock flags and the current level index in PlayerPrefs. Both are created with
  * default values the first time they are read. Setting the current level rewrites the flags, so
- * every level below it is marked 1 and every other level is marked 0.
+ * every level up to it is marked 1 and every other level is marked 0.
  */
 using System;
 using UnityEngine;
@@ -15,7 +15,7 @@ public class LevelsTest : MonoBehaviour
 		get
 		{
 			if (_instance == null)
-				_instance = new LevelsTest();
+				_instance = new GameObject("LevelsTest").AddComponent<LevelsTest>();
 
 			return _instance;
 		}
@@ -66,9 +66,9 @@ public class LevelsTest : MonoBehaviour
 		int[] temp = levelList;
 		for (int i = 0; i < temp.Length; i++)
 		{
-			// With currentLevel 3 the result is [1,1,1,0,…]. With 0 every entry is cleared,
-			// including the first level.
-			if (i < currentLevel)
+			// With currentLevel 3 the result is [1,1,1,1,0,…]. With 0 only the first level is
+			// marked.
+			if (i <= currentLevel)
 				temp[i] = 1;
 			else
 				temp[i] = 0;

@@ -42,11 +42,13 @@ public class Loading : Main {
     }
 
     /// <summary>
-    /// The manager's events are static, so removing these handlers stops calls into this object
-    /// after it is destroyed, even if a level load is still in progress.
+    /// The manager's and the ads' events are static, so removing these handlers stops calls into
+    /// this object after it is destroyed, even if a level load is still in progress.
     /// </summary>
     void OnDestroy() {
         AssetBundleManager.onDownloadingFinish -= OnDownloadingFinished;
+        AMEvents.Ad.Interstitial.Finished -= ShownInterstitial;
+        AMEvents.Ad.Interstitial.VideoFinished -= ShownInterstitial;
         AssetBundleManager.onDownloadingProgress -= SetSliderValue;
         AssetBundleManager.onAnyAsyncOperation -= SetSliderValue;
     }
@@ -128,6 +130,8 @@ public class Loading : Main {
         Ping ping = new Ping("8.8.8.8");
         while(true) {
             if(ping.isDone) {
+                if(noInet.isShowing)
+                    noInet.ClosePanel();
                 // break ends the loop, so each Ping run starts Load at most once.
                 StartCoroutine(Load());
                 break;

@@ -128,7 +128,12 @@ public class MahjongLevelBuilder : MonoBehaviour
                 return;
 			}
 			else {
-                int lIndex = int.Parse(levelIndexInput.text);
+                int lIndex;
+                if (!int.TryParse(levelIndexInput.text, out lIndex)) {
+                    textPopup.text = "Invalid level number!";
+                    textPopup.panel.OpenPanel();
+                    return;
+                }
                 var isExisted = false;
 				foreach (LevelInfo l in lInfo.levels) {
 					if (l.id == lIndex) {
@@ -159,10 +164,10 @@ public class MahjongLevelBuilder : MonoBehaviour
 		});
 
 		loadButton.onClick.AddListener(delegate() {
-			int index = int.Parse(levelIndexInput.text);
-			LevelInfo info = lInfo.levels.Find(i => i.id == index);
+			int index;
+			LevelInfo info = int.TryParse(levelIndexInput.text, out index) ? lInfo.levels.Find(i => i.id == index) : null;
 			if (info == null) {
-                textPopup.text = "Level #" + index + " not found!";
+                textPopup.text = "Level #" + levelIndexInput.text + " not found!";
                 textPopup.panel.OpenPanel();
                 return;
 			}
@@ -464,7 +469,9 @@ public class MahjongLevelBuilder : MonoBehaviour
 			xml = xml.Remove(indexLevel, indexLast - indexLevel + 8);
 		}
 		else {
-			indexLevel = xml.LastIndexOf("</level>") + 8;
+			indexLevel = xml.LastIndexOf("</level>");
+			// With no level yet the first one goes right after the opening <levels> tag.
+			indexLevel = indexLevel >= 0 ? indexLevel + 8 : xml.IndexOf(">", indexLevels) + 1;
 			input += "\n\t\t";
 		}
 

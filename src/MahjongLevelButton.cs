@@ -147,6 +147,8 @@ public class MahjongLevelButton : MonoBehaviour
         Level level = LevelManager.instance.GetLevelPrefs(levelIndex);
         if (level == null) return;
 
+        button = GetComponent<Button>();
+
         // A level opens at three stars per level index, so index 2 needs 6 total stars and index 0
         // is always open.
         avaliable = numStars >= levelIndex * 3 || level.available || Main.unlock || Main.isPro;
@@ -178,8 +180,6 @@ public class MahjongLevelButton : MonoBehaviour
             locker.SetActive(true);
             BestTime.SetActive(false);
         }
-
-        button = GetComponent<Button>();
 
         button.onClick.AddListener(OnButtonClick);
     }

@@ -290,10 +290,6 @@ public class MajongGame : Game
         max_x = info.width;
         max_y = info.height;
 
-        float maxX = max_x * ds.x + 2 * (sz.x - 2 * ds.x) + max_l * dl.x;
-        float maxY = max_y * ds.y + 2 * (sz.y - 2 * ds.y) + max_l * dl.y / 2;
-        contSize = new Vector3(maxX, maxY,0);
-        
         topL = 0;
         for (int i = 0; i < info.items.Count; i++)
         {
@@ -303,6 +299,10 @@ public class MajongGame : Game
             }
         }
         max_l = topL + 1;
+
+        float maxX = max_x * ds.x + 2 * (sz.x - 2 * ds.x) + max_l * dl.x;
+        float maxY = max_y * ds.y + 2 * (sz.y - 2 * ds.y) + max_l * dl.y / 2;
+        contSize = new Vector3(maxX, maxY,0);
 
         undoStack = new Stack<TileScript>();
 
@@ -664,7 +664,8 @@ public class MajongGame : Game
 
                     if (!BaseProfile.instance.isClassic)
                     {
-                            multiplier--;
+                            if (_multiplier > (BaseProfile.instance.MultiplaerEnabled ? 10 : 1))
+                                multiplier--;
                             score -= pScore * _multiplier;
                     }
 
@@ -760,6 +761,11 @@ public class MajongGame : Game
     IEnumerator AnimateButton(int buttonIndex)
     {
         yield return new WaitForSeconds(7f);
+        if (boughtBonusesLeft[buttonIndex] > 0)
+        {
+            coroutine = null;
+            yield break;
+        }
         bonusButtons[buttonIndex].GetComponent<Animator>().Play("AddPlus");
         StartCoroutine(AnimateButton(buttonIndex));
     }
@@ -1044,6 +1050,9 @@ public class MajongGame : Game
         else
         {
             bypass.Remove(maxL);
+            // The only free position: its pair is one of those it covers.
+            if (bypass.Count == 0)
+                bypass = fakeTiles.FindAll(t => t != maxL);
             bypass.Shuffle();
 
             tp.tp1 = maxL;
@@ -1261,11 +1270,14 @@ public class MajongGame : Game
 
     private void RemoveTile (TileScript t)
     {
-
-        field[t.r][t.c][t.l] = -1;
-        field[t.r + 1][t.c][t.l] = -1;
-        field[t.r + 1][t.c + 1][t.l] = -1;
-        field[t.r][t.c + 1][t.l] = -1;
+        // A taken tile's cells were cleared by HideTile, and an undo may have filled them again.
+        if (tiles.Contains(t))
+        {
+            field[t.r][t.c][t.l] = -1;
+            field[t.r + 1][t.c][t.l] = -1;
+            field[t.r + 1][t.c + 1][t.l] = -1;
+            field[t.r][t.c + 1][t.l] = -1;
+        }
 
         DestroyImmediate(t.gameObject);
 
@@ -1381,17 +1393,19 @@ public class MajongGame : Game
         prewTileIndex = tile;
     }
 
-    public bool AllowedTypes(TileScript t1, TileScript t2)
+    public bool AllowedTypes(TileScript t1, TileScript t2, bool taken = false)
     {
         //основной алгоритм сопоставления типов плиток
         if (currentTiles [t1.t].name.Contains ("p") && currentTiles [t2.t].name.Contains ("p"))
         {
-            checkAchiveOneCategoriTile(0);
+            if (taken)
+                checkAchiveOneCategoriTile(0);
             return true;
         }
         if (currentTiles[t1.t].name.Contains("f") && currentTiles[t2.t].name.Contains("f"))
         {
-            checkAchiveOneCategoriTile(1);
+            if (taken)
+                checkAchiveOneCategoriTile(1);
             return true;
         }
 
@@ -1590,8 +1604,7 @@ public class MajongGame : Game
     {
         if (a.l == b.l)
         {
-            if(Mathf.Abs(a.r - b.r) < 3 || Mathf.Abs(a.c - b.c) < 3)
-            if (Mathf.Abs(a.r - b.r) >= 3 || Mathf.Abs(a.c - b.c) >= 3)
+            if (Mathf.Abs(a.r - b.r) < 3 && Mathf.Abs(a.c - b.c) < 3)
             {
                 AchivmentCheck.AddValue("tilesNearOther");
             }
@@ -1641,7 +1654,7 @@ public class MajongGame : Game
             }
             else if (selection != t)
             {
-                if (AllowedTypes(selection, t))
+                if (AllowedTypes(selection, t, true))
                 {
                     AchiveNearTiles(selection, t);
                     inTimeTileAchive();

@@ -20,10 +20,11 @@ public class Mode : Main
 
 		(BaseProfile.instance.isClassic ? classicButton : timemodButton).isOn = true;
 
-		// The isOn value is never checked, so the handler runs whenever the toggle changes, both
-		// when it turns on and when it turns off.
+		// Only the toggle that turns on chooses; the one its group turns off does nothing.
 		classicButton.onValueChanged.AddListener(delegate(bool isOn)
 		{
+			if (!isOn)
+				return;
 			BaseProfile.instance.isClassic = true;
 			Menu.levelsSceneName = "LevelsGrid";
 			LoadSceneS(Menu.levelsSceneName, true);
@@ -31,6 +32,8 @@ public class Mode : Main
 
 		timemodButton.onValueChanged.AddListener(delegate(bool isOn)
 		{
+			if (!isOn)
+				return;
 			BaseProfile.instance.isClassic = false;
 			Menu.levelsSceneName = "LevelsTimeMode";
 			LoadSceneS(Menu.levelsSceneName, true);

@@ -19,6 +19,7 @@ public class ParticlesFix : MonoBehaviour {
 			wasPaused = true;
 		} else if (wasPaused) {
 			ps.Play(true);
+			wasPaused = false;
 		}
 	}
 }

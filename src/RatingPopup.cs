@@ -105,6 +105,7 @@ public class RatingPopup : MonoBehaviour
 
             if (www.text.Contains("error"))
             {
+                www.Dispose();
                 GameObject.Find("UnityIAP").transform.GetChild(5).GetComponent<PopupPanel>().OpenPanel(false);
 
                 yield break;
@@ -130,6 +131,7 @@ public class RatingPopup : MonoBehaviour
         }
         else
         {
+            www.Dispose();
             GameObject.Find("UnityIAP").transform.GetChild(5).GetComponent<PopupPanel>().OpenPanel(false);
         }
 
@@ -359,9 +361,11 @@ public class RatingPopup : MonoBehaviour
     public IEnumerator MoveToCurrID(float curID)
     {
         moveId = 0;
-        yield return new WaitForSeconds(.1f);
-        Scroll.onValueChanged.Invoke(1 - curID / (counter - 1));
+        // The rows of this listing; the next listing counts its own.
+        float rows = counter;
         counter = 0;
+        yield return new WaitForSeconds(.1f);
+        Scroll.onValueChanged.Invoke(rows > 1 ? 1 - curID / (rows - 1) : 1);
     }
     private int sortDaily(JsonData a, JsonData b)
     {

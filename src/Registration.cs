@@ -30,6 +30,7 @@ public class Registration : MonoBehaviour
 		{
 			if(www.text.Contains("error") == true)
 			{
+				www.Dispose();
 				yield return new WaitForSeconds(2);
 
 				StartCoroutine(IEStartTrophy());
@@ -64,6 +65,7 @@ public class Registration : MonoBehaviour
 		}
 		else
 		{
+			www.Dispose();
 			CollectionPopup.nCards = PlayerPrefsX.GetIntArray("cards_mass", 0, 8);
 			yield return new WaitForSeconds(2);
 
@@ -88,6 +90,7 @@ public class Registration : MonoBehaviour
 		{
 			if(www.text.Contains("error") == true)
 			{
+				www.Dispose();
 				yield return new WaitForSeconds(2);
 
 				StartCoroutine(CheckLevel());
@@ -102,6 +105,7 @@ public class Registration : MonoBehaviour
 		}
 		else
 		{
+			www.Dispose();
 			yield return new WaitForSeconds(2);
 			StartCoroutine(CheckLevel());
 		}

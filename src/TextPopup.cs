@@ -1,6 +1,6 @@
 /*
- * Fills a label inside a PopupPanel: every open writes the inspector text, and ShowMessage writes
- * a given message and then opens the panel.
+ * Fills a label inside a PopupPanel: every open writes the inspector text, and ShowMessage opens
+ * the panel and then writes a given message over it.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -34,7 +34,7 @@ public class TextPopup : MonoBehaviour
 
 	public void ShowMessage(string message)
 	{
-		SetText(message);
 		panel.OpenPanel(false);
+		SetText(message);
 	}
 }

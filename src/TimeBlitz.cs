@@ -62,12 +62,17 @@ public class TimeBlitz : MonoBehaviour
 		{ 
 			if(www.text.Contains("error") == true)
 			{
+				www.Dispose();
 				yield break;
 			}
 
 
 			t = float.Parse(www.text) * 0.001f;
 
+			www.Dispose();
+		}
+		else
+		{
 			www.Dispose();
 		}
 	}

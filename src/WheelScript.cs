@@ -53,6 +53,7 @@ public class WheelScript : MonoBehaviour
 	public void BeginDrag()
 	{
 		startAngle = prevAngle = GetTouchAngle();
+		startAngle -= wheelAngle;
 	}
 
 	public void EndDrag()
@@ -85,7 +86,7 @@ public class WheelScript : MonoBehaviour
 		else
 		{
 			// округляем угол до ближайшего сектора
-			if ((Mathf.Round(transform.eulerAngles.z / 60) * 60 - transform.eulerAngles.z) * Time.unscaledDeltaTime > 0.001f)
+			if (Mathf.Abs(Mathf.Round(transform.eulerAngles.z / 60) * 60 - transform.eulerAngles.z) * Time.unscaledDeltaTime > 0.001f)
 			{
 				transform.Rotate(0, 0, (Mathf.Round(transform.eulerAngles.z / 60) * 60 - transform.eulerAngles.z) * Time.unscaledDeltaTime);
 			}

@@ -119,6 +119,25 @@ namespace Tests
         }
 
         [Fact]
+        public void AShuffleWithOnlyOneFreeTileLeftDealsItsPairUnderIt()
+        {
+            Open();
+            Play(1);
+            TileScript top = Board.tiles.Single(t => t.l == 1 && t.r == 0 && t.c == 4);
+            while (Board.tiles.Count > 2)
+            {
+                var free = Board.tiles.Where(t => t != top && Board.CanSelect(t)).Take(2).ToArray();
+                free[1].t = free[0].t;
+                Take(free[0], free[1]);
+                Wait(0.5f);
+            }
+            Wait(2.5f);
+            Assert.Equal("", Do("click ShuffleButton"));
+            Wait(1.5f);
+            Assert.Equal(new[] { "0,4,0", "0,4,1" }, Board.tiles.Select(t => t.r + "," + t.c + "," + t.l).OrderBy(s => s));
+        }
+
+        [Fact]
         public void HintDimsBlockedTilesPairShowsAFreePairUndoPutsBackShuffleRedealsAndEachUseIsCounted()
         {
             Open();

@@ -10,6 +10,7 @@ namespace Tests
         public void ClearingALevelPairByPairShowsTheFinishAndOpensTheNextLevel()
         {
             TutorialSeen();
+            PlayerPrefs.SetString("DateMood", new DateSaver(System.DateTime.Now.AddDays(-3)).ToString());
             StartGame();
             Assert.Equal("Menu", Scene);
             Assert.Equal("", Do("click ClassicButton"));
@@ -21,6 +22,7 @@ namespace Tests
             ClearBoard();
             Assert.True(Board.finishPopup.isShowing);
             Assert.True(LevelManager.instance.GetLevelPrefs(1).available);
+            Assert.Equal(System.DateTime.Now.Date, new DateSaver(BaseProfile.instance.DateMood).Time.Date);  // a new run of days starts
         }
     }
 }

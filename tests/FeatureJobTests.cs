@@ -69,6 +69,7 @@ namespace Tests
         public void AReachedAchievementGivesItsGiftAtOncePopsUpByNameAndIsListedChecked()
         {
             PlayerPrefs.SetInt("BonusUsed", 49);
+            PlayerPrefs.SetString("Achivements", "1 " + string.Concat(Enumerable.Repeat("0 ", 39)));  // saved when there were 40
             OpenLevel();
             int hints = PlayerPrefs.GetInt("bonusLeft0");
             Do("click PairButton");
@@ -80,6 +81,7 @@ namespace Tests
             Assert.Equal(hints, PlayerPrefs.GetInt("bonusLeft0"));
             Assert.Contains("HintButton/Count/Text: " + hints + "\n", Texts());
             Assert.Equal("1", BaseProfile.instance.Achivements.Split(' ')[26]);
+            Assert.Equal("1", BaseProfile.instance.Achivements.Split(' ')[0]);
             Do("click OpenButton");
             Wait(1);
             var rows = Object.FindObjectsOfType<acivmentContent>().Where(r => r.gameObject.activeSelf).ToList();
@@ -104,6 +106,9 @@ namespace Tests
             Do("click WheelButton");
             Wait(1);
             GashaWheel wheel = Object.FindObjectOfType<GashaWheel>();
+            wheel.wheelAngle = 100;  // where an earlier spin stopped
+            Do("drag Wheel 0 30");
+            Assert.InRange(wheel.wheelAngle, 90, 110);
             Do("drag Wheel 720 0");
             Assert.Equal(1, Logged("analytics: Custom(SwipeWheel, wheel=swipe)"));
             Wait(2);

@@ -39,6 +39,11 @@ namespace Tests
 
             Do("click OpenFileButton");
             Assert.Contains(" level.xml", Do("list"));
+            Directory.Delete(folder + "/sub");
+            Assert.Equal("", Do("click " + Entry("sub")));
+            Assert.DoesNotContain(" level.xml", Do("list"));
+            Do("click " + Entry(".."));
+            Assert.Contains(" level.xml", Do("list"));
         }
 
         public override void Dispose()

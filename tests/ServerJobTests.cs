@@ -95,9 +95,16 @@ namespace Tests
             Do("click ModeButton");
             Wait(3);
             Assert.Equal("Mode", Scene);
+            Do("click ClassicToggle");
+            Wait(3);
+            Assert.Equal(("LevelsGrid", true), (Scene, BaseProfile.instance.isClassic));
+            Do("key Escape");
+            Wait(3);
+            Do("click ModeButton");
+            Wait(3);
             Do("click TimeModeToggle");
             Wait(3);
-            Assert.Equal("LevelsTimeMode", Scene);
+            Assert.Equal(("LevelsTimeMode", false), (Scene, BaseProfile.instance.isClassic));
         }
 
         [Fact]

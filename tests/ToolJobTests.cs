@@ -130,6 +130,8 @@ namespace Tests
             Do("type LevelIndex 500");
             Do("click LoadButton");
             Assert.Equal("Level #500 not found!", Message());
+            builder.textPopup.ShowMessage("Level #7 saved!");
+            Assert.Equal("Level #7 saved!", Message());
         }
 
         [Fact]
@@ -159,7 +161,9 @@ namespace Tests
             Assert.Equal((1, 0), (row.childCount, column.childCount));
 
             LevelsTest.instance.currentLevel = 3;
-            Assert.Equal(new[] { 1, 1, 1, 0 }, PlayerPrefsX.GetIntArray("levelList").Take(4));
+            Assert.Equal(new[] { 1, 1, 1, 1, 0 }, PlayerPrefsX.GetIntArray("levelList").Take(5));
+            LevelsTest.instance.currentLevel = 0;
+            Assert.Equal(new[] { 1, 0 }, PlayerPrefsX.GetIntArray("levelList").Take(2));
             Assert.Equal(99, LevelsTest.instance.levelList.Length);
         }
 
@@ -219,6 +223,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TheWidgetWheelSettlesOnTheNearestSectorBelowIt()
+        {
+            host.Start();
+            Do("load Widgets");
+            Transform wheel = GameObject.Find("Wheel").transform;
+            wheel.eulerAngles = Vector3.forward * 10;
+            Wait(8);
+            Assert.InRange(wheel.eulerAngles.z, 0f, 0.1f);
+        }
+
+        [Fact]
         public void TimersAndResultStarsRunOnRealTimeWhileTheGameIsStopped()
         {
             TutorialSeen();
@@ -228,6 +243,8 @@ namespace Tests
             board.starsForShow = 2;
             MasterTimer game = new MasterTimer(1, 2), real = new MasterTimer(1, 2), stopped = new MasterTimer(1, 2);
             stopped.Stop();
+            var particles = new GameObject("Particles").AddComponent<ParticleSystem>();
+            particles.gameObject.AddComponent<ParticlesFix>();
             Time.timeScale = 0;
             board.ShowStars();
             bool ended = false;
@@ -244,6 +261,10 @@ namespace Tests
             Time.timeScale = 1;
             for (int i = 1; i <= 65; i++) { EngineHost.Frame(); ended = game.Tack(); if (i == 30) Assert.False(ended); }
             Assert.True(ended);
+            Assert.True(particles.isPlaying);
+            particles.Stop();  // the burst is over
+            EngineHost.Frame();
+            Assert.False(particles.isPlaying);
             board.stars[0].alpha = 0;
             BaseProfile.instance.isClassic = false;
             board.ShowStars();

@@ -41,7 +41,6 @@ namespace Example
         {
             Button b = Button("LevelButton (" + index.ToString("00") + ")", parent);
             var lb = b.gameObject.AddComponent<MahjongLevelButton>();
-            lb.button = b;
             Transform t = b.transform;
             lb.number = Text("Number", t);
             lb.backMini = Image("BackMini", t);

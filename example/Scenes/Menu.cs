@@ -104,13 +104,14 @@ namespace Example
         {
             var mode = World("Mode").AddComponent<global::Mode>();
             Transform c = Scene();
-            mode.classicButton = ModeToggle("ClassicToggle", c, "Classic");
-            mode.timemodButton = ModeToggle("TimeModeToggle", c, "Time mode");
+            ToggleGroup group = Add<ToggleGroup>("Modes", c);
+            mode.classicButton = ModeToggle("ClassicToggle", c, "Classic", group);
+            mode.timemodButton = ModeToggle("TimeModeToggle", c, "Time mode", group);
         }
 
-        static Toggle ModeToggle(string name, Transform parent, string label)
+        static Toggle ModeToggle(string name, Transform parent, string label, ToggleGroup group)
         {
-            Toggle t = Toggle(name, parent, label);
+            Toggle t = Toggle(name, parent, label, false, null, group);
             var color = t.GetComponentInChildren<Text>().gameObject.AddComponent<ToggleTextColor>();
             color.toggleOn = Color.white;
             color.toggleOff = Color.gray;
