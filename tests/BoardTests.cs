@@ -1,4 +1,4 @@
-// Jobs 7 (out of moves), 8 (bonuses), 9 (pause) and the board rules: free tiles, matching pairs, every level dealt clearable.
+// Out of moves, bonuses, pause and the board rules: free tiles, matching pairs, every level dealt clearable.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

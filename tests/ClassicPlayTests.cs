@@ -1,4 +1,4 @@
-// Job 6: classic play, from the level screen to the finish popup and the next level.
+// Classic play, from the level screen to the finish popup and the next level.
 using UnityEngine;
 using Xunit;
 

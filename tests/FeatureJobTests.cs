@@ -1,4 +1,4 @@
-// Jobs 4 and 14-19 through the host: sound, achievements, wheel, shop, ads, analytics, tutorials.
+// Through the host: sound, achievements, wheel, shop, ads, analytics, tutorials.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

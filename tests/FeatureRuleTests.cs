@@ -1,4 +1,4 @@
-// Rules under jobs 14 and 15: the achievement comparisons, progress, gifts and saved string; the wheel's angle to its prize.
+// Rules under the achievements and the wheel: the achievement comparisons, progress, gifts and saved string; the wheel's angle to its prize.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// Job 21: the file dialog over the device's storage (/sdcard/ on the phone; made for the test where it is absent).
+// The file dialog over the device's storage (/sdcard/ on the phone; made for the test where it is absent).
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Job 5 (level select) and the rules under it: level progress and unlocking, area prices, profile defaults and
+// Level select and the rules under it: level progress and unlocking, area prices, profile defaults and
 // best time, the back stack with popups, the first scene change in a frame and the interstitial gate.
 using System.Linq;
 using UnityEngine;

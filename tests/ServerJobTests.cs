@@ -1,4 +1,4 @@
-// Jobs 2, 3, 10-13: server login, mode choice, blitz play, blitz screen, rating, collection and tile sets.
+// Server login, mode choice, blitz play, blitz screen, rating, collection and tile sets.
 using System;
 using System.Linq;
 using UnityEngine;

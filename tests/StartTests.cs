@@ -1,4 +1,4 @@
-// Job 1: the start, through Loading, the network check and the dummy scene.
+// The start, through Loading, the network check and the dummy scene.
 using UnityEngine;
 using Xunit;
 

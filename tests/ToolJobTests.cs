@@ -1,4 +1,4 @@
-// Jobs 20, 22-24: the level builder, the level screen tests, drag and drop and the small UI parts with logic.
+// The level builder, the level screen tests, drag and drop and the small UI parts with logic.
 using System.Globalization;
 using System.IO;
 using System.Linq;
