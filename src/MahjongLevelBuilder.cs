@@ -28,7 +28,7 @@ public class MahjongLevelBuilder : MonoBehaviour
 
 		public override string ToString()
 		{
-			return string.Format("[" + x + " " + y + " " + h + "]");
+			return "[" + x + " " + y + " " + h + "]";
 		}
 
 		public string ToXMLBlock()
@@ -57,7 +57,7 @@ public class MahjongLevelBuilder : MonoBehaviour
 		}
 	}
 
-	private LevelsInfo lInfo;
+	private LevelsInfo levelsInfo;
 
 	// level parameters
 	[Header("Init parameters")]
@@ -135,7 +135,7 @@ public class MahjongLevelBuilder : MonoBehaviour
                     return;
                 }
                 var isExisted = false;
-				foreach (LevelInfo l in lInfo.levels) {
+				foreach (LevelInfo l in levelsInfo.levels) {
 					if (l.id == lIndex) {
 						isExisted = true;
 						break;
@@ -165,7 +165,7 @@ public class MahjongLevelBuilder : MonoBehaviour
 
 		loadButton.onClick.AddListener(delegate() {
 			int index;
-			LevelInfo info = int.TryParse(levelIndexInput.text, out index) ? lInfo.levels.Find(i => i.id == index) : null;
+			LevelInfo info = int.TryParse(levelIndexInput.text, out index) ? levelsInfo.levels.Find(i => i.id == index) : null;
 			if (info == null) {
                 textPopup.text = "Level #" + levelIndexInput.text + " not found!";
                 textPopup.panel.OpenPanel();
@@ -184,8 +184,8 @@ public class MahjongLevelBuilder : MonoBehaviour
 
 	private void ReparseXML()
 	{
-		lInfo = new LevelsInfo("levels");
-		totalLevelsText.text = "/ " + (lInfo.levels.Count - 1);
+		levelsInfo = new LevelsInfo("levels");
+		totalLevelsText.text = "/ " + (levelsInfo.levels.Count - 1);
 	}
 
 	private void InitBoard()
@@ -219,18 +219,18 @@ public class MahjongLevelBuilder : MonoBehaviour
                     cell.GetComponent<RectTransform>().sizeDelta = ds;
 					cell.GetComponent<RectTransform>().anchoredPosition = TileCoordinates(pos);
 
-					EventTrigger.Entry et = new EventTrigger.Entry();
-					et.eventID = EventTriggerType.PointerEnter;
-					et.callback.AddListener((d) => {
+					EventTrigger.Entry enterEntry = new EventTrigger.Entry();
+					enterEntry.eventID = EventTriggerType.PointerEnter;
+					enterEntry.callback.AddListener((d) => {
 						OnDrawTile(cell);
 					});
-					cell.GetComponent<EventTrigger>().triggers.Add(et);
-					EventTrigger.Entry et2 = new EventTrigger.Entry();
-					et2.eventID = EventTriggerType.PointerDown;
-					et2.callback.AddListener((d) => {
+					cell.GetComponent<EventTrigger>().triggers.Add(enterEntry);
+					EventTrigger.Entry downEntry = new EventTrigger.Entry();
+					downEntry.eventID = EventTriggerType.PointerDown;
+					downEntry.callback.AddListener((d) => {
 						OnDrawTile(cell);
 					});
-					cell.GetComponent<EventTrigger>().triggers.Add(et2);
+					cell.GetComponent<EventTrigger>().triggers.Add(downEntry);
 
 					board.Add(cell, pos);
 				}
@@ -434,20 +434,19 @@ public class MahjongLevelBuilder : MonoBehaviour
 			return true;
 		}
 
-		bool ll_top = tiles.Find(t => (t.x == pos.x - 2 && t.y == pos.y + 1 && t.h == pos.h)) == null;
-		bool ll_center = tiles.Find(t => (t.x == pos.x - 2 && t.y == pos.y && t.h == pos.h)) == null;
-		bool ll_block = tiles.Find(t => (t.x == pos.x - 2 && t.y == pos.y - 1 && t.h == pos.h)) == null;
-		bool lr_top = tiles.Find(t => (t.x == pos.x + 2 && t.y == pos.y + 1 && t.h == pos.h)) == null;
-		bool lr_center = tiles.Find(t => (t.x == pos.x + 2 && t.y == pos.y && t.h == pos.h)) == null;
-		bool lr_block = tiles.Find(t => (t.x == pos.x + 2 && t.y == pos.y - 1 && t.h == pos.h)) == null;
+		bool leftTopFree = tiles.Find(t => (t.x == pos.x - 2 && t.y == pos.y + 1 && t.h == pos.h)) == null;
+		bool leftCenterFree = tiles.Find(t => (t.x == pos.x - 2 && t.y == pos.y && t.h == pos.h)) == null;
+		bool leftBottomFree = tiles.Find(t => (t.x == pos.x - 2 && t.y == pos.y - 1 && t.h == pos.h)) == null;
+		bool rightTopFree = tiles.Find(t => (t.x == pos.x + 2 && t.y == pos.y + 1 && t.h == pos.h)) == null;
+		bool rightCenterFree = tiles.Find(t => (t.x == pos.x + 2 && t.y == pos.y && t.h == pos.h)) == null;
+		bool rightBottomFree = tiles.Find(t => (t.x == pos.x + 2 && t.y == pos.y - 1 && t.h == pos.h)) == null;
 
-		return (ll_top && ll_center && ll_block) || (lr_top && lr_center && lr_block);
+		return (leftTopFree && leftCenterFree && leftBottomFree) || (rightTopFree && rightCenterFree && rightBottomFree);
 	}
 
 	private Vector2 TileCoordinates(TilePosition t)
 	{
-		Vector3 c = new Vector3(ds.x * t.x + dl.x * t.h, ds.y * t.y + dl.y * t.h);
-		return c;
+		return new Vector3(ds.x * t.x + dl.x * t.h, ds.y * t.y + dl.y * t.h);
 	}
 
 	private void SaveLevelToXml(int index)

@@ -155,7 +155,7 @@ public class MajongGame : Game
 
         public override string ToString ()
         {
-            return string.Format ("[" + r + " " + c + " " + l + "]");
+            return "[" + r + " " + c + " " + l + "]";
         }
     }
     private Stack<TileScript> undoStack;
@@ -184,7 +184,7 @@ public class MajongGame : Game
     private int countTileOneCategori = 0;
     private int koef = 20;
     private float delta;
-    private int prewTileIndex = -1;
+    private int previousCategory = -1;
     private int AchiveCountTileInTime = 0;
     private float AchiveTimerTileInTime = 3f;
     private float lastMoveTime = -1;
@@ -274,8 +274,7 @@ public class MajongGame : Game
         }
         else
         {
-            LevelManager _levelManager = GetPreview.lvlManager;
-            info = _levelManager.GetLevelInfo(0);
+            info = GetPreview.lvlManager.GetLevelInfo(0);
         }
 
         if (BaseProfile.instance.isClassic)
@@ -416,13 +415,12 @@ public class MajongGame : Game
 
         mapBounds = new Bounds(container.position, contSize + 5 * Vector3.forward);
         float safe = 2f;
-        Vector3 tt = Camera.main.ScreenToWorldPoint(Vector2.right * Screen.width);
-        float szX = safe * tt.x - 0.5f;
-        float factorX = szX / contSize.x;
-        safe = 2f;
-        Vector3 yy = Camera.main.ScreenToWorldPoint(Vector2.up * Screen.height);
-        float szY = safe * yy.y - (Main.hasBanner ? 2.6f : 0f) - (BaseProfile.instance.isClassic ? 0 : 1f);
-        float factorY = szY / contSize.y;
+        Vector3 screenRight = Camera.main.ScreenToWorldPoint(Vector2.right * Screen.width);
+        float availableWidth = safe * screenRight.x - 0.5f;
+        float factorX = availableWidth / contSize.x;
+        Vector3 screenTop = Camera.main.ScreenToWorldPoint(Vector2.up * Screen.height);
+        float availableHeight = safe * screenTop.y - (Main.hasBanner ? 2.6f : 0f) - (BaseProfile.instance.isClassic ? 0 : 1f);
+        float factorY = availableHeight / contSize.y;
         
         Debug.Log("Level: " + level);
 
@@ -472,17 +470,9 @@ public class MajongGame : Game
             }
         });
 
-        if (((float)Screen.width / (float)Screen.height) >= (BaseProfile.instance.isClassic ? 0.7f : 0.7f))
+        if (((float)Screen.width / (float)Screen.height) >= 0.7f)
         {
-            if (BaseProfile.instance.isClassic)
-            {
-                pinchZoomController.zoom = startZoom = Mathf.Min (1.5f * pinchZoomController.minValue, (BaseProfile.instance.isClassic ? 0.55f : 0.25f));
-            }
-            else
-                pinchZoomController.zoom = startZoom = Mathf.Min(1.5f * pinchZoomController.minValue, (BaseProfile.instance.isClassic ? 0.55f : 0.25f));
-                
-
-            
+            pinchZoomController.zoom = startZoom = Mathf.Min (1.5f * pinchZoomController.minValue, (BaseProfile.instance.isClassic ? 0.55f : 0.25f));
         }
         else
             pinchZoomController.zoom = startZoom = Mathf.Min (1.5f * pinchZoomController.minValue, 0.37f);
@@ -567,7 +557,6 @@ public class MajongGame : Game
 
         Vector3 c = new Vector3 ((maxX - minX) * Screen.height / Screen.width - 1.5f, (maxY - minY) * 0.05f, 0);
         container.position = c;
-        c = c;
         infinitPoint.position = c;
         startPosition = c;
         mapBounds = new Bounds (container.position, contSize + 5 * Vector3.forward);
@@ -871,10 +860,10 @@ public class MajongGame : Game
         //удалим последние типы из набора, если плиток на уровне меньше 144
         if (info.count < 144)
         {
-            bool odd = (info.count % 4) == 0;
-            int nonDoubles = (info.count / 4) + (odd ? 0 : 1);
-            if (tileTypes.Count > nonDoubles)
-                tileTypes.RemoveRange(nonDoubles, tileTypes.Count - nonDoubles);
+            bool multipleOfFour = (info.count % 4) == 0;
+            int typesNeeded = (info.count / 4) + (multipleOfFour ? 0 : 1);
+            if (tileTypes.Count > typesNeeded)
+                tileTypes.RemoveRange(typesNeeded, tileTypes.Count - typesNeeded);
         }
 
         //попарно дублируем типы плиток которые хотим на уровне видеть
@@ -906,52 +895,52 @@ public class MajongGame : Game
             }
 
             //добавим 4 плитки из неувиденного типа
-            List<int> tileTypes1 = new List<int>();
+            List<int> seasonTypes = new List<int>();
             for (int i = 34; i < 38; i++)
             {
-                tileTypes1.Add(i);
+                seasonTypes.Add(i);
             }
-            Shuffle(tileTypes1);
+            Shuffle(seasonTypes);
 
             //seasons
             int spot1a = UnityEngine.Random.Range(0, tileSet.Count / 2);
-            tileSet.Insert(2 * spot1a, tileTypes1[0]);
-            tileSet.Insert(2 * spot1a + 1, tileTypes1[1]);
+            tileSet.Insert(2 * spot1a, seasonTypes[0]);
+            tileSet.Insert(2 * spot1a + 1, seasonTypes[1]);
 
             int spot1b = UnityEngine.Random.Range(0, tileSet.Count / 2);
-            tileSet.Insert(2 * spot1b, tileTypes1[2]);
-            tileSet.Insert(2 * spot1b + 1, tileTypes1[3]);
+            tileSet.Insert(2 * spot1b, seasonTypes[2]);
+            tileSet.Insert(2 * spot1b + 1, seasonTypes[3]);
 
             //flowers
-            List<int> tileTypes2 = new List<int>();
+            List<int> flowerTypes = new List<int>();
             for (int i = 38; i < 42; i++)
             {
-                tileTypes2.Add(i);
+                flowerTypes.Add(i);
             }
 
-            Shuffle(tileTypes2);
+            Shuffle(flowerTypes);
 
             int spot2a = UnityEngine.Random.Range(0, tileSet.Count / 2);
-            tileSet.Insert(2 * spot2a, tileTypes2[0]);
-            tileSet.Insert(2 * spot2a + 1, tileTypes2[1]);
+            tileSet.Insert(2 * spot2a, flowerTypes[0]);
+            tileSet.Insert(2 * spot2a + 1, flowerTypes[1]);
 
             int spot2b = UnityEngine.Random.Range(0, tileSet.Count / 2);
-            tileSet.Insert(2 * spot2b, tileTypes2[2]);
-            tileSet.Insert(2 * spot2b + 1, tileTypes2[3]);
+            tileSet.Insert(2 * spot2b, flowerTypes[2]);
+            tileSet.Insert(2 * spot2b + 1, flowerTypes[3]);
         }
 
         if (!BaseProfile.instance.TutorialShown)
         {
-            List<int> tileTypes3 = new List<int>();
+            List<int> tutorialFlowerTypes = new List<int>();
 
             for (int i = 38; i < 42; i++)
             {
-                tileTypes3.Add(i);
+                tutorialFlowerTypes.Add(i);
             }
 
-            Shuffle(tileTypes3);
-            tileSet[tileSet.Count - 1] = tileTypes3[0];
-            tileSet[tileSet.Count - 2] = tileTypes3[1];
+            Shuffle(tutorialFlowerTypes);
+            tileSet[tileSet.Count - 1] = tutorialFlowerTypes[0];
+            tileSet[tileSet.Count - 2] = tutorialFlowerTypes[1];
         }
 
         replayTileSet.Clear();
@@ -1021,42 +1010,42 @@ public class MajongGame : Game
     private TilePair GetRandomPair ()
     {
         //соберем все позиции для плиток которые можно выделить
-        List<TilePosition> bypass = new List<TilePosition>();
+        List<TilePosition> freePositions = new List<TilePosition>();
 
         TilePair tp = new TilePair();
 
-        TilePosition maxL = null;
+        TilePosition topFree = null;
 
         foreach (TilePosition t in fakeTiles)
         {
             if (CanSelect(t))
             {
-                bypass.Add(t);
+                freePositions.Add(t);
 
-                if (maxL == null || t.l > maxL.l)
+                if (topFree == null || t.l > topFree.l)
                 {
-                    maxL = t;
+                    topFree = t;
                 }
             }
         }
 
-        if (bypass.Count > 2 * (maxL.l + 1))
+        if (freePositions.Count > 2 * (topFree.l + 1))
         {
-            bypass.Shuffle();
+            freePositions.Shuffle();
 
-            tp.tp1 = bypass[0];
-            tp.tp2 = bypass[1];
+            tp.tp1 = freePositions[0];
+            tp.tp2 = freePositions[1];
         }
         else
         {
-            bypass.Remove(maxL);
-            // The only free position: its pair is one of those it covers.
-            if (bypass.Count == 0)
-                bypass = fakeTiles.FindAll(t => t != maxL);
-            bypass.Shuffle();
+            freePositions.Remove(topFree);
+            // The only free position: its pair is any other remaining position.
+            if (freePositions.Count == 0)
+                freePositions = fakeTiles.FindAll(t => t != topFree);
+            freePositions.Shuffle();
 
-            tp.tp1 = maxL;
-            tp.tp2 = bypass[0];
+            tp.tp1 = topFree;
+            tp.tp2 = freePositions[0];
         }
 
         return tp;
@@ -1116,73 +1105,73 @@ public class MajongGame : Game
     //создает новый массив плиток из типов плиток, оставшихся на уровне
     private void RebuildTileSet ()
     {
-        List<int> tt1 = new List<int>();
-        List<int> tt2 = new List<int>();
-        List<int> tt3 = new List<int>();
+        List<int> regularTypes = new List<int>();
+        List<int> seasonTypes = new List<int>();
+        List<int> flowerTypes = new List<int>();
         foreach (TileScript t in tiles)
         {
             if(currentTiles[t.t].name.Contains("p"))
             {
-                tt2.Add(t.t);
+                seasonTypes.Add(t.t);
             }
             else
             if(currentTiles[t.t].name.Contains("f"))
             {
-                tt3.Add(t.t);
+                flowerTypes.Add(t.t);
             }
             else
             {
-                tt1.Add(t.t);
+                regularTypes.Add(t.t);
             }
         }
-        for (int i = 0; i < tt1.Count - 1;i++ )
+        for (int i = 0; i < regularTypes.Count - 1;i++ )
         {
-            for (int j = i + 1; j < tt1.Count; j++)
+            for (int j = i + 1; j < regularTypes.Count; j++)
             {
-                if (i != j && tt1[i] == tt1[j])
+                if (i != j && regularTypes[i] == regularTypes[j])
                 {
-                    tt1.RemoveAt(j);
+                    regularTypes.RemoveAt(j);
                     break;
                 }
             }
         }
 
-        Shuffle(tt1);
+        Shuffle(regularTypes);
 
         tileSet.Clear();
 
-        foreach (int t in tt1)
+        foreach (int t in regularTypes)
         {
             tileSet.Add(t);
             tileSet.Add(t);
         }
 
-        if(tt2.Count> 0)
+        if(seasonTypes.Count> 0)
         {
-            Shuffle(tt2);
+            Shuffle(seasonTypes);
 
             int spot2 = UnityEngine.Random.Range(0, tileSet.Count / 2);
-            tileSet.Insert(2 * spot2, tt2[0]);
-            tileSet.Insert(2 * spot2 + 1, tt2[1]);
+            tileSet.Insert(2 * spot2, seasonTypes[0]);
+            tileSet.Insert(2 * spot2 + 1, seasonTypes[1]);
 
-            if(tt2.Count == 4)
+            if(seasonTypes.Count == 4)
             {
                 int spot3 = UnityEngine.Random.Range(0, tileSet.Count / 2);
-                tileSet.Insert(2 * spot3, tt2[2]);
-                tileSet.Insert(2 * spot3 + 1, tt2[3]);
+                tileSet.Insert(2 * spot3, seasonTypes[2]);
+                tileSet.Insert(2 * spot3 + 1, seasonTypes[3]);
             }
         }
-        if (tt3.Count > 0)
+        if (flowerTypes.Count > 0)
         {
-            Shuffle(tt3);
+            Shuffle(flowerTypes);
             int spot2 = UnityEngine.Random.Range(0, tileSet.Count / 2);
-            tileSet.Insert(2 * spot2, tt3[0]);
-            tileSet.Insert(2 * spot2 + 1, tt3[1]);
-            if(tt3.Count == 4)
+            tileSet.Insert(2 * spot2, flowerTypes[0]);
+            tileSet.Insert(2 * spot2 + 1, flowerTypes[1]);
+            if(flowerTypes.Count == 4)
             {
                 int spot3 = UnityEngine.Random.Range(0, tileSet.Count / 2);
-                tileSet.Insert(2 * spot3, tt3[2]);
-                tileSet.Insert(2 * spot3 + 1, tt3[3]);
+                tileSet.Insert(2 * spot3, flowerTypes[2]);
+                tileSet.Insert(2 * spot3 + 1, flowerTypes[3]);
             }
         }
     }
@@ -1233,7 +1222,7 @@ public class MajongGame : Game
         tileScript.transform.SetParent(this.container.transform, false);
         tileScript.Init(t, r, c, l);
         tileScript.transform.localPosition = GetTilePosition(tileScript);
-        tileScript.shadowAlpha = ((float)(((field[r][c].Length-2) * koef) - (l * koef)))/255f;
+        tileScript.shadowAlpha = ((field[r][c].Length-2) * koef - l * koef)/255f;
         tiles.Add(tileScript);
 
         if (undo)
@@ -1324,14 +1313,14 @@ public class MajongGame : Game
         }
 
         bool found = false;
-        int pairsLeft = 0;
+        int freeTileCount = 0;
         int maxFoundLevel = 0;
         foreach (TileScript tile1 in tiles)
         {
             tile1.hidden = hideAlpaTiles ? !CanSelect(tile1, false) : false;
             if (CanSelect(tile1))
             {
-                pairsLeft++;
+                freeTileCount++;
                 if (tile1.l > maxFoundLevel)
                 {
                     maxFoundLevel = tile1.l;
@@ -1356,7 +1345,7 @@ public class MajongGame : Game
             }
         }
 
-        if (pairsLeft <= 1)
+        if (freeTileCount <= 1)
         {
             InvokeFinish(0, false);
         }
@@ -1373,9 +1362,9 @@ public class MajongGame : Game
         return found;
     }
 
-    private void checkAchiveOneCategoriTile(int tile)
+    private void checkAchiveOneCategoriTile(int category)
     {
-        if(prewTileIndex == tile)
+        if(previousCategory == category)
         {
             countTileOneCategori++;
         }
@@ -1390,7 +1379,7 @@ public class MajongGame : Game
             AchivmentCheck.AddValue("oneCategoryTiles");
         }
 
-        prewTileIndex = tile;
+        previousCategory = category;
     }
 
     public bool AllowedTypes(TileScript t1, TileScript t2, bool taken = false)
@@ -1431,9 +1420,9 @@ public class MajongGame : Game
             return false;
         }
 
-        bool condition1 = c == 0 || field[r][c - 1][l] == -1 && field[r + 1][c - 1][l] == -1;
-        bool condition2 = field[r][c + 2][l] == -1 && field[r + 1][c + 2][l] == -1;
-        return condition1 || condition2;
+        bool leftFree = c == 0 || field[r][c - 1][l] == -1 && field[r + 1][c - 1][l] == -1;
+        bool rightFree = field[r][c + 2][l] == -1 && field[r + 1][c + 2][l] == -1;
+        return leftFree || rightFree;
     }
 
     public bool CanSelect(TileScript t, bool debug = false)
@@ -1533,10 +1522,9 @@ public class MajongGame : Game
             float randX = UnityEngine.Random.Range(-contSize.x, contSize.x); //left right
             float randY = UnityEngine.Random.Range(-contSize.y, contSize.y); // vertical
             Vector3 containerScale = container.localScale;
-            var heap = new Vector3(randX, randY*containerScale.x, 0);
+            Vector3 startPosition = new Vector3(randX, randY*containerScale.x, 0);
 
-                tiles [i].transform.localPosition =  heap;
-            Vector3 startPosition = heap;
+                tiles [i].transform.localPosition =  startPosition;
             Vector3 endPosition = GetTilePosition(tiles[i]);
 
             int index = i;

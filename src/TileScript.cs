@@ -163,9 +163,9 @@ public class TileScript : MonoBehaviour
 			StartCoroutine(DarkenAnimation(tweenTime));
 		else
 		{
-			Color tempColor = Color.black;
-			tempColor.a = _darken;
-			fadeImage.color = tempColor;
+			Color shade = Color.black;
+			shade.a = _darken;
+			fadeImage.color = shade;
 		}
 	}
 
