@@ -6,12 +6,12 @@ public class Achivment
     private bool m_unlocked;
     #endregion
     
-    public Achivment (string name, List<Property> prop, string keyInapp, string keyGift, int id)
+    public Achivment (string name, List<Property> prop, string keyGift, string countGift, int id)
     {
         Name = name;
 		Properties = prop;
-        KeyInapp = keyInapp;
-		countGift = keyGift;
+        KeyInapp = keyGift;
+		this.countGift = countGift;
 		ID = id;
     }
 

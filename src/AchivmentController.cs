@@ -22,7 +22,7 @@ public class AchivmentController : MonoBehaviour
         public string keyGift;
         public string countGift;
     }
-    List<AchivmentKeys> lta;
+    List<AchivmentKeys> achievementKeys;
     public AchivmentController()
     {
         List<AchivmentKeys> temp = new List<AchivmentKeys>();
@@ -77,7 +77,7 @@ public class AchivmentController : MonoBehaviour
         temp.Add(new AchivmentKeys() { keyDiscription = "LongLastingMeditationDiscription", key = "EmperorsBodyguard", keyGift = "bonusLeft1&", countGift = "1&" });
         temp.Add(new AchivmentKeys() { keyDiscription = "LongLastingMeditationDiscription", key = "OathOfTheDevotion", keyGift = "bonusLeft0&bonusLeft3&", countGift = "1&1&" });
 
-        lta = temp;
+        achievementKeys = temp;
     }
 
     public void Init()
@@ -93,74 +93,74 @@ public class AchivmentController : MonoBehaviour
                 completeLevels++;
             }
         }
-        int allLevelPercent = 0;
-        int temp = 0;
+        int collectionPercent = 0;
+        int ownedCardKinds = 0;
 
 
         for (int i = 0; i < CollectionPopup.nCards.Length; i++)
         {
             if (CollectionPopup.nCards[i] > 0)
             {
-                temp ++;
+                ownedCardKinds ++;
             }
         }
 
-        allLevelPercent = (int)((float)((float)temp / (float)collectionCardMax) * 100);
-        MyArchive.DefineProperty(lta[n++].key, completeLevels, maxLevels, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.TimeSpendForLevel, 300, Archive.LesserThan, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.TimeSpendForLevel, 240, Archive.LesserThan, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.TimeSpendForLevel, 180, Archive.LesserThan, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.TimeSpendForLevel, 120, Archive.LesserThan, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.TimeSpendForLevel, 60, Archive.LesserThan, n);
+        collectionPercent = (int)(ownedCardKinds / collectionCardMax * 100);
+        MyArchive.DefineProperty(achievementKeys[n++].key, completeLevels, maxLevels, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.TimeSpendForLevel, 300, Archive.LesserThan, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.TimeSpendForLevel, 240, Archive.LesserThan, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.TimeSpendForLevel, 180, Archive.LesserThan, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.TimeSpendForLevel, 120, Archive.LesserThan, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.TimeSpendForLevel, 60, Archive.LesserThan, n);
 
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.oneCategoryTiles, 10, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.oneCategoryTiles, 50, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.oneCategoryTiles, 100, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.oneCategoryTiles, 200, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.oneCategoryTiles, 500, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.inTimeThreeTiles, 10, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.inTimeThreeTiles, 50, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.inTimeThreeTiles, 100, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.inTimeThreeTiles, 200, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.inTimeThreeTiles, 500, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.oneCategoryTiles, 10, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.oneCategoryTiles, 50, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.oneCategoryTiles, 100, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.oneCategoryTiles, 200, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.oneCategoryTiles, 500, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.inTimeThreeTiles, 10, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.inTimeThreeTiles, 50, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.inTimeThreeTiles, 100, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.inTimeThreeTiles, 200, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.inTimeThreeTiles, 500, Archive.GraterThanOrEqual, n);
 
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.GamesWin, 20, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.GamesWin, 100, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.GamesWin, 250, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.GamesWin, 500, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.GamesWin, 1000, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, allLevelPercent, 20, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, allLevelPercent, 40, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, allLevelPercent, 60, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, allLevelPercent, 80, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, allLevelPercent, 100, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.GamesWin, 20, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.GamesWin, 100, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.GamesWin, 250, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.GamesWin, 500, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.GamesWin, 1000, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, collectionPercent, 20, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, collectionPercent, 40, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, collectionPercent, 60, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, collectionPercent, 80, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, collectionPercent, 100, Archive.GraterThanOrEqual, n);
 
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.BonusUsed, 50, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.BonusUsed, 250, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.BonusUsed, 500, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.BonusUsed, 1000, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.BonusUsed, 2000, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.BonusUsed, 50, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.BonusUsed, 250, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.BonusUsed, 500, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.BonusUsed, 1000, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.BonusUsed, 2000, Archive.GraterThanOrEqual, n);
 
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.levelsCompleteWithOutHelp, 10, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.levelsCompleteWithOutHelp, 25, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.levelsCompleteWithOutHelp, 50, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.levelsCompleteWithOutHelp, 100, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.levelsCompleteWithOutHelp, 250, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.levelsCompleteWithOutHelp, 10, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.levelsCompleteWithOutHelp, 25, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.levelsCompleteWithOutHelp, 50, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.levelsCompleteWithOutHelp, 100, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.levelsCompleteWithOutHelp, 250, Archive.GraterThanOrEqual, n);
 
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.tilesNearOther, 50, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.tilesNearOther, 200, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.tilesNearOther, 1000, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.tilesNearOther, 2000, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.tilesNearOther, 5000, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.tilesNearOther, 50, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.tilesNearOther, 200, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.tilesNearOther, 1000, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.tilesNearOther, 2000, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.tilesNearOther, 5000, Archive.GraterThanOrEqual, n);
 
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.winInARowSomeDays, 7, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.winInARowSomeDays, 30, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.winInARowSomeDays, 60, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.winInARowSomeDays, 120, Archive.GraterThanOrEqual, n);
-        MyArchive.DefineProperty(lta[n++].key, BaseProfile.instance.winInARowSomeDays, 250, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.winInARowSomeDays, 7, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.winInARowSomeDays, 30, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.winInARowSomeDays, 60, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.winInARowSomeDays, 120, Archive.GraterThanOrEqual, n);
+        MyArchive.DefineProperty(achievementKeys[n++].key, BaseProfile.instance.winInARowSomeDays, 250, Archive.GraterThanOrEqual, n);
             for (int i = 0; i < n; i++)
         {
-            MyArchive.DefineAchivment(lta[i].key, new List<Property>() { MyArchive.Properties[lta[i].key] }, lta[i].keyGift, lta[i].countGift, i + 1);
+            MyArchive.DefineAchivment(achievementKeys[i].key, new List<Property>() { MyArchive.Properties[achievementKeys[i].key] }, achievementKeys[i].keyGift, achievementKeys[i].countGift, i + 1);
         }
 
         MyArchive.FromString();
@@ -177,18 +177,18 @@ public class AchivmentController : MonoBehaviour
     {
         if (ContentObject.activeSelf)
         {
-            for (int i = 0; i < lta.Count; i++)
+            for (int i = 0; i < achievementKeys.Count; i++)
             {
 
-                GameObject temp = Instantiate(ContentObject) as GameObject;
+                GameObject temp = Instantiate(ContentObject);
                 acivmentContent ac = temp.GetComponent<acivmentContent>();
-                var keyGift = lta[i].keyGift.Split('&');
-                var countGift = lta[i].countGift.Split('&');
+                var keyGift = achievementKeys[i].keyGift.Split('&');
+                var countGift = achievementKeys[i].countGift.Split('&');
 
                 temp.transform.parent = ScrollContent.transform;
                 temp.transform.localScale = new Vector3(1, 1, 1);
                 temp.transform.localPosition = new Vector3(0, 0, 0);
-                ac.name.text = Localization.GetText(lta[i].key);
+                ac.name.text = Localization.GetText(achievementKeys[i].key);
                 for (int a = 0; a < keyGift.Length - 1; a++)
                 {
                     ac.objGift[a].SetActive(true);
@@ -197,34 +197,34 @@ public class AchivmentController : MonoBehaviour
                     ac.countGift[a].text = countGift[a];
                 }
 
-                if (MyArchive.Achivments[lta[i].key].unlocked == false)
+                if (MyArchive.Achivments[achievementKeys[i].key].unlocked == false)
                 {
-                    ac.sliderProgress.value = MyArchive.Achivments[lta[i].key].Progress();
-                    ac.textSliderProgress.text = Mathf.Round(MyArchive.Achivments[lta[i].key].Progress() * 100).ToString() + "%";
+                    ac.sliderProgress.value = MyArchive.Achivments[achievementKeys[i].key].Progress();
+                    ac.textSliderProgress.text = Mathf.Round(MyArchive.Achivments[achievementKeys[i].key].Progress() * 100).ToString() + "%";
                 }
                 else
                 {
                     ac.sliderProgress.value = 1;
-                    ac.textSliderProgress.text = (100).ToString() + "%";
+                    ac.textSliderProgress.text = "100%";
                 }
 
-                string temptext = Localization.GetText(lta[i].keyDiscription);
+                string temptext = Localization.GetText(achievementKeys[i].keyDiscription);
 
                 if (temptext.Contains("N"))
                 {
-                    if (lta[i].keyDiscription == "FineCalligraphyDiscription")
+                    if (achievementKeys[i].keyDiscription == "FineCalligraphyDiscription")
                     {
-                        temptext = temptext.Replace("N", ((MyArchive.Properties[lta[i].key].MaxValue)).ToString() + "%");
+                        temptext = temptext.Replace("N", ((MyArchive.Properties[achievementKeys[i].key].MaxValue)).ToString() + "%");
                     }
                     else
                     {
-                        temptext = temptext.Replace("N", ((MyArchive.Properties[lta[i].key].MaxValue)).ToString());
+                        temptext = temptext.Replace("N", ((MyArchive.Properties[achievementKeys[i].key].MaxValue)).ToString());
                     }
                 }
 
                 ac.discription.text = temptext;
 
-                if (MyArchive.Achivments[lta[i].key].unlocked == true)
+                if (MyArchive.Achivments[achievementKeys[i].key].unlocked == true)
                 {
                     ac.imgCheck.gameObject.SetActive(true);
                 }

@@ -42,7 +42,7 @@ public class Archive
         int j = 0;
         foreach (var item in m_Achivements)
         {
-            if (j < values.Length && values[j++] == 1.ToString())
+            if (j < values.Length && values[j++] == "1")
                 item.Value.SetUnloked();
         }
     }
@@ -71,12 +71,12 @@ public class Archive
     /// Define achivment like player get first level 
     /// or player achieve maximum level "Master"
     /// </summary>
-    public void DefineAchivment(string name, List<Property> prop, string keyInapp, string countGift, int id)
+    public void DefineAchivment(string name, List<Property> prop, string keyGift, string countGift, int id)
     {
         if (m_Achivements.ContainsKey(name))
             throw new AchivmentExeption("Archive already has this achivment");
 
-        m_Achivements[name] = new Achivment(name, prop, keyInapp, countGift, id);      
+        m_Achivements[name] = new Achivment(name, prop, keyGift, countGift, id);      
     }
     /// <summary>
     /// Obtain some property value

@@ -47,7 +47,7 @@ public class BonusPopUp : MonoBehaviour {
 		
 		for(int i=1; i<mCards.Length; i++)
 		{
-			GameObject obj=Instantiate(cloneObj.gameObject) as GameObject;
+			GameObject obj=Instantiate(cloneObj);
 			cardsObj.Add(obj);
 			obj.transform.SetParent(parentObj.transform,false);
 			obj.GetComponent<Image>().sprite=cardsSprite[i];
@@ -93,15 +93,15 @@ public class BonusPopUp : MonoBehaviour {
 		yield return new WaitForSeconds(timerTween);
 		enableRotate=true;
 		
-		foreach(var i in cardsObj)
+		foreach(var card in cardsObj)
 		{
 			int rand=UnityEngine.Random.Range(0,2);
 			if(rand!=0)
 				speed.Add(UnityEngine.Random.Range(100,200));
 			else
 			speed.Add(UnityEngine.Random.Range(-100,-200));
-			LeanTween.move(i.GetComponent<RectTransform>(), (Vector3)EndPos, timerTween);
-			LeanTween.scale(i.GetComponent<RectTransform>(), Vector3.zero, timerTween);
+			LeanTween.move(card.GetComponent<RectTransform>(), EndPos, timerTween);
+			LeanTween.scale(card.GetComponent<RectTransform>(), Vector3.zero, timerTween);
 		}
 		yield return new WaitForSeconds(timerTween);
 

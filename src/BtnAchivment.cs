@@ -6,10 +6,10 @@ public class BtnAchivment : MonoBehaviour
 {
 	private void Awake()
 	{
-		StartCoroutine(this.initAchivments());
+		StartCoroutine(this.EnableAfterDelay());
 	}
 
-	private IEnumerator initAchivments()
+	private IEnumerator EnableAfterDelay()
 	{
 		yield return new WaitForSeconds(3f);
 		this.GetComponent<Button>().interactable = true;

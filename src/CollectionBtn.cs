@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public class CollectionBtn : MonoBehaviour
@@ -9,8 +8,6 @@ public class CollectionBtn : MonoBehaviour
 
 	public ParticleSystem sys;
 
-	private static UnityAction mp;
-
     private void Start()
 	{
 		this.btn = base.GetComponent<Button>();
@@ -18,7 +15,7 @@ public class CollectionBtn : MonoBehaviour
 		{
 			PopUpController.inst.CollectionPanel.Show();
 		});
-		base.StartCoroutine(this.btnEvent());
+		base.StartCoroutine(this.EnableAfterDelay());
 	}
 
 	public void offAnimation()
@@ -31,7 +28,7 @@ public class CollectionBtn : MonoBehaviour
 		this.sys.Play();
 	}
 
-	private IEnumerator btnEvent()
+	private IEnumerator EnableAfterDelay()
 	{
 		yield return new WaitForSeconds(1f);
 		this.btn.interactable = true;

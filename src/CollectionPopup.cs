@@ -41,10 +41,6 @@ public class CollectionPopup : MonoBehaviour {
             }
             UpdateCards();
             Checker.instance.SendNumTiles();
-            string str=String.Empty;
-            for (int i = 0; i < nCards.Length; i++) {
-                str += nCards[i] + (i == nCards.Length - 1 ? String.Empty : " ");
-            }
             Checker.instance.SendCards(numCard);
 			tile.sprite = tileBack[BaseProfile.instance.numOpenDice - 1];
             type.sprite = tileType[BaseProfile.instance.numOpenDice - 1];

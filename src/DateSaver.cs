@@ -29,18 +29,11 @@ public class DateSaver
 
     public override string ToString ()
     {
-        var year = time.Year;
-        var month = time.Month;
-        var day = time.Day;
-        var hour = time.Hour;
-        var minute = time.Minute;
-        var second = time.Second;
-        string stime = (year).ToString() + ' ' +
-                        (month).ToString() + ' ' +
-                        (day).ToString() + ' ' +
-                        (hour).ToString() + ' ' +
-                        (minute).ToString() + ' ' +
-                        (second).ToString();
-        return stime;
+        return time.Year.ToString() + ' ' +
+               time.Month.ToString() + ' ' +
+               time.Day.ToString() + ' ' +
+               time.Hour.ToString() + ' ' +
+               time.Minute.ToString() + ' ' +
+               time.Second.ToString();
     }
 }

@@ -36,17 +36,17 @@ public class DiceCheck : MonoBehaviour
 		}
 	}
 
-	void ShowPopup(int i)
+	void ShowPopup(int diceId)
 	{
 		popUp.maskDice.SetActive(false);
 		popUp.maskTutor.SetActive(false);
 
-		if(i != 50)
+		if(diceId != 50)
 		{
 			inWork = true;
 			popUp.maskDice.SetActive(true);
-			popUp.Dice.sprite = Resources.Load<Sprite>("imgDice/" + i.ToString()); // Загружаем картинку куба
-			popUp.imgOnTheDice.sprite = Resources.Load<Sprite>("imgOnTheDice/" + i.ToString()); // Загружаем картинку на кубе
+			popUp.Dice.sprite = Resources.Load<Sprite>("imgDice/" + diceId.ToString()); // Загружаем картинку куба
+			popUp.imgOnTheDice.sprite = Resources.Load<Sprite>("imgOnTheDice/" + diceId.ToString()); // Загружаем картинку на кубе
 			popUp.GetComponent<UnityEngine.UI.Image>().sprite = popUp.spriteForDice;
 		}
 		else
@@ -58,7 +58,7 @@ public class DiceCheck : MonoBehaviour
 		}
 
 		popUp.OpenPanel(false);
-		id = i;
+		id = diceId;
 	}
 
 	void ToDefaultState()

@@ -11,8 +11,8 @@ public class DiceScript : MonoBehaviour
 
 	public RectTransform light;
 	RectTransform transf; // Трансформ кубика
-	Vector2 to = new Vector2(180, -153);
-	int i;
+	Vector2 glareEnd = new Vector2(180, -153);
+	int glareCountdown;
 	public static bool canShow = false;
 
 	void Awake()
@@ -60,8 +60,8 @@ public class DiceScript : MonoBehaviour
 	{
 		canShow = false;
 
-		i = 7;
-		light.anchoredPosition = -to; // Устанавливаем блик в начальное положение
+		glareCountdown = 7;
+		light.anchoredPosition = -glareEnd; // Устанавливаем блик в начальное положение
 		StartCoroutine(ShowAnim()); // Начинаем анимацию блика
 		AnimScale();
 	}
@@ -79,12 +79,12 @@ public class DiceScript : MonoBehaviour
 
 	IEnumerator ShowAnim() // Корутина анимации блика
 	{
-		yield return new WaitForSeconds(i == 7 ? 1 : 3);
-		i--;
+		yield return new WaitForSeconds(glareCountdown == 7 ? 1 : 3);
+		glareCountdown--;
 
-		LeanTween.move(light, to, 0.6f).setIgnoreTimeScale(true).setOnComplete(() => {
+		LeanTween.move(light, glareEnd, 0.6f).setIgnoreTimeScale(true).setOnComplete(() => {
 
-			light.anchoredPosition = -to;
+			light.anchoredPosition = -glareEnd;
 			StartCoroutine(ShowAnim());
 		});
 	}

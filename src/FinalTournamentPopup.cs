@@ -23,7 +23,7 @@ public class FinalTournamentPopup : MonoBehaviour
 	Vector2 cardSize = new Vector2(230, 355);
 	Vector2 startPos = new Vector2(460, -404.5f);
 	System.Random rand = new System.Random();
-	int[] mass = new int[] { 1, 1, 1, 1, 1, 1, 1, 1, 2, 2, 2, 2, 2, 2, 2,
+	int[] cardPool = new int[] { 1, 1, 1, 1, 1, 1, 1, 1, 2, 2, 2, 2, 2, 2, 2,
 		3, 3, 3, 3, 3, 3, 4, 4, 4, 4, 4, 5, 5, 5, 5, 6, 6, 6, 7, 7, 8 };
 
 	PopupPanel popup;
@@ -122,11 +122,6 @@ public class FinalTournamentPopup : MonoBehaviour
 			}
 			
 			PopUpController.inst.BonusPanel.Show(mCards);
-			string save = string.Empty;
-			for(int i = 0; i < CollectionPopup.nCards.Length; i++)
-			{
-				save += CollectionPopup.nCards[i] + (i == CollectionPopup.nCards.Length - 1 ? string.Empty : " ");
-			}
 			Checker.instance.SendCards(CollectionPopup.nCards);
 		}
 	}
@@ -159,7 +154,7 @@ public class FinalTournamentPopup : MonoBehaviour
 	int[] GetCards(int place)
 	{
 		
-		Shuffle(mass);
+		Shuffle(cardPool);
 		switch(place)
 		{
 		case 1:
@@ -185,7 +180,7 @@ public class FinalTournamentPopup : MonoBehaviour
 		cards = new int[numCards];
 		for(int i = 0; i < numCards; i++)
 		{
-			cards[i] = mass[i];
+			cards[i] = cardPool[i];
 		}
 		
 		Main.instance.customEvent("FinalTournament", "NumCards", numCards.ToString());
@@ -202,17 +197,17 @@ public class FinalTournamentPopup : MonoBehaviour
 		}
 	}
 
-	void Shuffle(int[] _mass)
+	void Shuffle(int[] pool)
 	{
-		for(int i = 0; i < _mass.Length; i++)
+		for(int i = 0; i < pool.Length; i++)
 		{
-			for(int j = 0; j < _mass.Length; j++)
+			for(int j = 0; j < pool.Length; j++)
 			{
-				rand1 = rand.Next(0, 36);
-				rand2 = rand.Next(0, 36);
-				temp = _mass[rand1];
-				_mass[rand1] = _mass[rand2];
-				_mass[rand2] = temp;
+				rand1 = rand.Next(0, pool.Length);
+				rand2 = rand.Next(0, pool.Length);
+				temp = pool[rand1];
+				pool[rand1] = pool[rand2];
+				pool[rand2] = temp;
 			}
 		}
 	}

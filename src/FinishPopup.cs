@@ -24,7 +24,7 @@ public class FinishPopup : MonoBehaviour {
 
 	[HideInInspector]
 	public PopupPanel panel;
-	private DateSaver s;
+	private DateSaver moodDate;
 
 	void Awake() {
 		panel = GetComponent<PopupPanel>();
@@ -34,13 +34,13 @@ public class FinishPopup : MonoBehaviour {
 			Time.timeScale = 1;
 
 			string levelToLoad = "";
-			bool check = LevelManager.instance.GetLevelPrefs(LevelManager.instance.currentLevel+1).available ||
+			bool nextLevelUnlocked = LevelManager.instance.GetLevelPrefs(LevelManager.instance.currentLevel+1).available ||
                 MahjongLevelButton.numStars ==(LevelManager.instance.currentLevel+1)*3;
 			Debug.Log(LevelManager.instance.GetLevelPrefs(LevelManager.instance.currentLevel+1).available.ToString());
 			if ((Main.payment == "pro" ? 
 			    LevelManager.instance.currentLevel < 98 :
 			    LevelManager.instance.currentLevel < 89) &&
-			    check)
+			    nextLevelUnlocked)
 			{
 				levelToLoad = "Game";
 				LevelManager.instance.currentLevel ++;
@@ -82,29 +82,28 @@ public class FinishPopup : MonoBehaviour {
 		if (MajongGame.withoutHelp)
 			AchivmentCheck.AddValue("levelsCompleteWithOutHelp");
 		try{
-				s = new DateSaver(BaseProfile.instance.DateMood);
+				moodDate = new DateSaver(BaseProfile.instance.DateMood);
 			}
 			catch(DateExeption)
 			{
-			s = new DateSaver(System.DateTime.Now);
+			moodDate = new DateSaver(System.DateTime.Now);
 			}
-		System.DateTime d = s.Time;
-		System.TimeSpan post = System.DateTime.Now - d;
-		int hours = post.Days*24 + post.Hours;
+		System.TimeSpan elapsed = System.DateTime.Now - moodDate.Time;
+		int hours = elapsed.Days*24 + elapsed.Hours;
 		if ((hours > 24) && (hours <48))
 		{
 			AchivmentCheck.AddValue("winInARowSomeDays");
-			s = new DateSaver(System.DateTime.Now);
-			BaseProfile.instance.DateMood = s.ToString();
+			moodDate = new DateSaver(System.DateTime.Now);
+			BaseProfile.instance.DateMood = moodDate.ToString();
 		}
 		else if (hours >= 48)
 		{
-			s = new DateSaver(System.DateTime.Now);
-			BaseProfile.instance.DateMood = s.ToString();
+			moodDate = new DateSaver(System.DateTime.Now);
+			BaseProfile.instance.DateMood = moodDate.ToString();
 		}
 		if (BaseProfile.instance.firstLaunch)
 		{
-			BaseProfile.instance.DateMood = s.ToString();
+			BaseProfile.instance.DateMood = moodDate.ToString();
 		}
 	}
 	public void Configure(bool success) {

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 public class Property
 {
     #region Fields
@@ -12,11 +10,7 @@ public class Property
 
     private int m_ID;
 
-    private string m_Activation;
-
-    private static Dictionary<string, int> nj;
-
-    private static Dictionary<string, int> nk;
+    private string m_Rule;
     #endregion
 
     public Property (string name, int initvalue, int maxvalue, string rule, int id)
@@ -24,7 +18,7 @@ public class Property
 		Name = name;
 		m_InitValue = m_Value = initvalue;
 		m_MaxValue = maxvalue;
-		m_Activation = rule;
+		m_Rule = rule;
 		m_ID = id;
     }
 
@@ -70,21 +64,21 @@ public class Property
     public bool IsActive ()
     {
         bool isActive = false;
-        switch (m_Activation)
+        switch (m_Rule)
         {
-            case ">":                
+            case Archive.GraterThan:                
                 isActive = m_Value > m_MaxValue;
             break;
-            case "<":
+            case Archive.LesserThan:
                 isActive = m_Value < m_MaxValue;
             break;
-            case "==":
+            case Archive.Equal:
                 isActive = m_Value == m_MaxValue;
             break;
-            case ">=":
+            case Archive.GraterThanOrEqual:
                 isActive = m_Value >= m_MaxValue;
                 break;
-            case "<=":
+            case Archive.LesserThanOrEqual:
                 isActive = m_Value <= m_MaxValue;
                 break;
         }
@@ -94,12 +88,12 @@ public class Property
 
     public float Progress ()
     {
-        switch (m_Activation)
+        switch (m_Rule)
         {
-            case "<":
-                return (float)m_MaxValue / (float)m_Value;
+            case Archive.LesserThan:
+                return (float)m_MaxValue / m_Value;
             default:
-                return (float)m_Value / (float)m_MaxValue;
+                return (float)m_Value / m_MaxValue;
         }
     }
     #endregion
