@@ -42,8 +42,7 @@ public class BaseProfile  {
         // A missing key reads as 1, so a fresh install reports true until the setter stores false;
         // the other firstLaunch flags follow the same rule.
         get {
-            bool result = PlayerPrefs.GetInt("firstLaunch", 1) == 1;
-            return result;
+            return PlayerPrefs.GetInt("firstLaunch", 1) == 1;
         }
         set {
             PlayerPrefs.SetInt("firstLaunch", value ? 1 : 0);
@@ -52,8 +51,7 @@ public class BaseProfile  {
     }
     public bool firstLaunchBlitzGame {
         get {
-            bool result = PlayerPrefs.GetInt("firstLaunchBlitzGame", 1) == 1;
-            return result;
+            return PlayerPrefs.GetInt("firstLaunchBlitzGame", 1) == 1;
         }
         set {
             PlayerPrefs.SetInt("firstLaunchBlitzGame", value ? 1 : 0);
@@ -62,8 +60,7 @@ public class BaseProfile  {
     }
     public bool firstLaunchLevelsGrid {
         get {
-            bool result = PlayerPrefs.GetInt("firstLaunchLevelsGrid", 1) == 1;
-            return result;
+            return PlayerPrefs.GetInt("firstLaunchLevelsGrid", 1) == 1;
         }
         set {
             PlayerPrefs.SetInt("firstLaunchLevelsGrid", value ? 1 : 0);
@@ -86,8 +83,7 @@ public class BaseProfile  {
     }
     public bool firstLaunchBlitz {
         get {
-            bool result = PlayerPrefs.GetInt("firstLaunchBlitz", 1) == 1;
-            return result;
+            return PlayerPrefs.GetInt("firstLaunchBlitz", 1) == 1;
         }
         set {
             PlayerPrefs.SetInt("firstLaunchBlitz", value ? 1 : 0);
@@ -96,8 +92,7 @@ public class BaseProfile  {
     }
     public bool tutorialShown {
         get {
-            bool result = PlayerPrefs.GetInt("tutorialShown", 0) == 1;
-            return result;
+            return PlayerPrefs.GetInt("tutorialShown", 0) == 1;
         }
         set {
             PlayerPrefs.SetInt("tutorialShown", value ? 1 : 0);
@@ -316,7 +311,7 @@ public class BaseProfile  {
     public int GetAreaCoins(int areaIndex) {
         int result = 0;
         for(int i = 0; i < 8; i++) {
-            result += LevelManager.instance.GetLevelPrefs(areaIndex*9 + i).stars;
+            result += LevelManager.instance.GetLevelPrefs(areaIndex*LevelManager.levelsInArea + i).stars;
         }
         return result;
     }
@@ -335,8 +330,7 @@ public class BaseProfile  {
         get {
             // Unity's per-device identifier, read fresh on each call and never stored in
             // PlayerPrefs.
-            var id = SystemInfo.deviceUniqueIdentifier;
-            return id;
+            return SystemInfo.deviceUniqueIdentifier;
         }
     }
 

@@ -71,8 +71,7 @@ public class BlitzChecker : MonoBehaviour {
 				yield break;
 			}
 			AMJSONObject dataA=new  AMJSONObject(www.text, false);
-			JsonData data=new JsonData();
-			data=JsonParseToJsonData.ParseToJsonData(dataA);
+			JsonData data=JsonParseToJsonData.ParseToJsonData(dataA);
 			if(!(data.ALREADY_ENTRY))
 			{
 				yield return new WaitForSeconds(2f);

@@ -6,7 +6,7 @@ public class CheckConnect : MonoBehaviour
 {
 	public PopupPanel noConnection;
 
-	private float t = 0.1f;
+	private float checkTimer = 0.1f;
 
 	private void Start()
 	{
@@ -52,10 +52,10 @@ public class CheckConnect : MonoBehaviour
 
 	private void Update()
 	{
-		this.t -= Time.unscaledDeltaTime;
-		if (this.t < 0f)
+		this.checkTimer -= Time.unscaledDeltaTime;
+		if (this.checkTimer < 0f)
 		{
-			this.t = 5f;
+			this.checkTimer = 5f;
 			base.StartCoroutine(this.CheckConnection());
 		}
 	}

@@ -89,7 +89,6 @@ public class Checker : MonoBehaviour
 			this.time_list.Add(PlayerPrefsX.GetIntArray("time_list")[i]);
 			base.StartCoroutine(this._SendScore(PlayerPrefsX.GetIntArray("score_list")[i], PlayerPrefsX.GetIntArray("time_list")[i]));
 		}
-		this.cards_mass = new int[8];
 		if (PlayerPrefs.HasKey("cards_mass"))
 		{
 			this.cards_mass = PlayerPrefsX.GetIntArray("cards_mass");

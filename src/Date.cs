@@ -28,7 +28,7 @@ public class Date : MonoBehaviour {
     // Год, месяц, день, час, минута, секунда.
     private int year, month, day, hour, minute, second;
 
-    // Дата и время в DateForamat.
+    // Дата и время в DateTime.
     public DateTime t;
 
 
@@ -43,23 +43,23 @@ public class Date : MonoBehaviour {
         form.AddField("DEVICE_ID", BaseProfile.deviceID);   // строка DeviceID.
 
         // The address is BaseProfile.IP plus a path, and passing a form makes WWW send a POST.
-        WWW img = new WWW(BaseProfile.IP+"/Get_Date", form); // Связь с сервером.
+        WWW www = new WWW(BaseProfile.IP+"/Get_Date", form); // Связь с сервером.
 
         // Ждем, пока придет ответ.
-        while (!img.isDone) {
+        while (!www.isDone) {
             yield return null;
         }
         // Если данные пришли верно.
-        Debug.Log("GetDate " + img.text);
+        Debug.Log("GetDate " + www.text);
         // A null error only means the transfer worked; the body can still report a server-side
         // error, which is checked next.
-        if (img.error == null) {
+        if (www.error == null) {
 
             // Если ответ содержит ошибку.
-            if (img.text.Contains("error")) {
+            if (www.text.Contains("error")) {
 
-                Debug.Log("error: " + img.text);
-                img.Dispose();
+                Debug.Log("error: " + www.text);
+                www.Dispose();
                 yield return new WaitForSeconds(2f);
                 // The retry starts a new coroutine and yield break ends this one, so only one
                 // request chain stays alive.
@@ -68,11 +68,11 @@ public class Date : MonoBehaviour {
             }
 
             // Проверяем ответ, парсим его и освобождаем память.
-            Parse(img.text);
-            img.Dispose();
+            Parse(www.text);
+            www.Dispose();
         }
         else {
-            img.Dispose();
+            www.Dispose();
             // Если произошла ошибка получения данных, вызываем метод еще раз, через две секунды.
             yield return new WaitForSeconds(2f);
             StartCoroutine(GetDate());
@@ -83,25 +83,25 @@ public class Date : MonoBehaviour {
     void Parse(string str) {
         
         // Очищаем строку данных.
-        string tstring = str.Substring("{\"DateTime\":\"".Length);
+        string dateTimeText = str.Substring("{\"DateTime\":\"".Length);
         // The reply is expected to be the fixed prefix, then day:month:year-hour:minute:second,
         // then a closing quote and brace; skipping the prefix and dropping the last two characters
         // leaves just the date-time text.
-        tstring = tstring.Substring(0, tstring.Length - 2);
+        dateTimeText = dateTimeText.Substring(0, dateTimeText.Length - 2);
         
         // Разделяем дату и время.
-        string[] mas = tstring.Split('-');
+        string[] dateAndTime = dateTimeText.Split('-');
 
         // Разделяем дату на день, месяц и год.
-        string[] date  = mas[0].Split(':');
+        string[] date  = dateAndTime[0].Split(':');
         day = int.Parse(date[0]);
-        // DateTime throws if any parsed part is out of range, for example a month that is still 12
-        // after the increment.
+        // DateTime throws if any parsed part is out of range, for example a server month of 12,
+        // which the increment turns into 13.
         month = int.Parse(date[1]) + 1;         // В ответе сервера месяц отображается в диапазоне 0-11, поэтому добавляем 1.
         year = int.Parse(date[2]);
 
         // Разделяем время и час, минуту и секунду.
-        string[] time = mas[1].Split(':');
+        string[] time = dateAndTime[1].Split(':');
         hour = int.Parse(time[0]);
         minute = int.Parse(time[1]);
         second = int.Parse(time[2]);

@@ -98,13 +98,13 @@ public class JsonParseToJsonData : MonoBehaviour {
 
         if(dataA.HasField("CARDS")) {
 
-            AMUtils.AMJSONObject tempA = dataA.GetField("CARDS");
+            AMUtils.AMJSONObject cardsJson = dataA.GetField("CARDS");
             // The array length follows the JSON array, so an empty CARDS array gives a zero-length
             // array, not null.
-            data.CARDS = new int[tempA.Count];
-            for(int t = 0; t < tempA.Count; t++) {
+            data.CARDS = new int[cardsJson.Count];
+            for(int t = 0; t < cardsJson.Count; t++) {
                 // The cast truncates toward zero, so 3.9 becomes 3.
-                data.CARDS[t] = (int)tempA[t].n;
+                data.CARDS[t] = (int)cardsJson[t].n;
             }
 
         }

@@ -33,7 +33,7 @@ public class NameField : MonoBehaviour, ISelectHandler {
         WWWForm form = new WWWForm();
         form.AddField("DEVICE_ID", BaseProfile.deviceID);
         form.AddField("NAME", input.text);
-        WWW www = new WWW(BaseProfile.IP + "/Set_UserName", form);
+        new WWW(BaseProfile.IP + "/Set_UserName", form);
     }
 
     public void CheckName()

@@ -21,7 +21,7 @@ public class RatingPopup : MonoBehaviour
     public Sprite on;
     public Sprite off;
 
-    //Сcrollview for showing data
+    //Scrollview for showing data
     List<RatingScrollElement> allElements = new List<RatingScrollElement>();
     List<JsonData> data = new List<JsonData>();
 
@@ -35,8 +35,6 @@ public class RatingPopup : MonoBehaviour
     public Text txtScore;
 
     private bool Shown;
-
-    private static Dictionary<string, int> ng;
 
     void Start()
     {
@@ -138,7 +136,7 @@ public class RatingPopup : MonoBehaviour
 
     }
 
-    void ChangeTextFormat(FontStyle fontStyle, RatingScrollElement element)
+    void SetRowColors(FontStyle fontStyle, RatingScrollElement element)
     {
         switch (fontStyle)
         {
@@ -185,7 +183,7 @@ public class RatingPopup : MonoBehaviour
             for (int i = 0; i < MaxView; ++i)
             {
 
-                newElement = (RatingScrollElement)Instantiate(scrollElementPrefab);
+                newElement = Instantiate(scrollElementPrefab);
                 newElement.ScoreDay = data[i].COUNT_SCORE;
                 newElement.ScoreMonth = data[i].COUNT_SCORE_MONTH;
                 newElement.ScoreAllTime = data[i].COUNT_SCORE_ALLTIME;
@@ -240,7 +238,7 @@ public class RatingPopup : MonoBehaviour
                 }
                 //Highlight
                 allElements[i].pad.enabled = true;
-                ChangeTextFormat(FontStyle.Bold, allElements[i]);
+                SetRowColors(FontStyle.Bold, allElements[i]);
                 foreach (var item in imgRating)
                 {
                     item.SetActive(false);
@@ -253,7 +251,7 @@ public class RatingPopup : MonoBehaviour
             else
             {
                 allElements[i].pad.enabled = false;
-                ChangeTextFormat(FontStyle.Normal, allElements[i]);
+                SetRowColors(FontStyle.Normal, allElements[i]);
             }
         }
         StartCoroutine(MoveToCurrID(moveId));
@@ -291,7 +289,7 @@ public class RatingPopup : MonoBehaviour
                 }
                 //Highlight
                 allElements[i].pad.enabled = true;
-                ChangeTextFormat(FontStyle.Bold, allElements[i]);
+                SetRowColors(FontStyle.Bold, allElements[i]);
                 foreach (var item in imgRating)
                 {
                     item.SetActive(false);
@@ -304,7 +302,7 @@ public class RatingPopup : MonoBehaviour
             else
             {
                 allElements[i].pad.enabled = false;
-                ChangeTextFormat(FontStyle.Normal, allElements[i]);
+                SetRowColors(FontStyle.Normal, allElements[i]);
             }
         }
         StartCoroutine(MoveToCurrID(moveId));
@@ -340,7 +338,7 @@ public class RatingPopup : MonoBehaviour
                 }
                 //Highlight
                 allElements[i].pad.enabled = true;
-                ChangeTextFormat(FontStyle.Bold, allElements[i]);
+                SetRowColors(FontStyle.Bold, allElements[i]);
                 foreach (var item in imgRating)
                 {
                     item.SetActive(false);
@@ -353,7 +351,7 @@ public class RatingPopup : MonoBehaviour
             else
             {
                 allElements[i].pad.enabled = false;
-                ChangeTextFormat(FontStyle.Normal, allElements[i]);
+                SetRowColors(FontStyle.Normal, allElements[i]);
             }
         }
         StartCoroutine(MoveToCurrID(moveId));

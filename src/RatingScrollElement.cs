@@ -22,21 +22,21 @@ public class RatingScrollElement : MonoBehaviour {
         {
             item.SetActive(false);
         }
-        int Number;
+        int slot;
 
         if (number < 6)
         {
-            Number = number-1;
+            slot = number-1;
         }
         else
         {
-            Number = 5;
+            slot = 5;
         }
 
         this.name.text = name;
         this.score.text = score.ToString();
-        NumberImg[Number].SetActive(true);
-        this.number[Number].text = number.ToString();
+        NumberImg[slot].SetActive(true);
+        this.number[slot].text = number.ToString();
     }
 
     public void SetElement(string name, string score)

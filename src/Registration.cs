@@ -28,7 +28,7 @@ public class Registration : MonoBehaviour
 
 		if(www.error == null)
 		{
-			if(www.text.Contains("error") == true)
+			if(www.text.Contains("error"))
 			{
 				www.Dispose();
 				yield return new WaitForSeconds(2);
@@ -39,8 +39,7 @@ public class Registration : MonoBehaviour
 			}
 
 			AMJSONObject dataA = new AMJSONObject(www.text);
-			JsonData data = new JsonData();
-			data = JsonParseToJsonData.ParseToJsonData(dataA);
+			JsonData data = JsonParseToJsonData.ParseToJsonData(dataA);
 
 			BaseProfile.instance.uid = data.UID;
 			BaseProfile.instance.name = WWW.UnEscapeURL(data.NAME);
@@ -88,7 +87,7 @@ public class Registration : MonoBehaviour
 
 		if(www.error == null)
 		{
-			if(www.text.Contains("error") == true)
+			if(www.text.Contains("error"))
 			{
 				www.Dispose();
 				yield return new WaitForSeconds(2);

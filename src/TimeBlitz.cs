@@ -60,7 +60,7 @@ public class TimeBlitz : MonoBehaviour
 
 		if(www.error == null)
 		{ 
-			if(www.text.Contains("error") == true)
+			if(www.text.Contains("error"))
 			{
 				www.Dispose();
 				yield break;
