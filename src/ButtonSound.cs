@@ -18,7 +18,7 @@ public class ButtonSound : MonoBehaviour
 		{
 			LeanTween.cancel(this.slider.gameObject);
 		}
-		LeanTween.value(this.slider.gameObject, (float)((this.volumeOn) ? 1 : 0), (float)((this.volumeOn) ? 0 : 1), 0.1f).setIgnoreTimeScale(true).setOnUpdate(delegate(float value)
+		LeanTween.value(this.slider.gameObject, this.volumeOn ? 1f : 0f, this.volumeOn ? 0f : 1f, 0.1f).setIgnoreTimeScale(true).setOnUpdate(delegate(float value)
 		{
 			this.slider.value = value;
 		});

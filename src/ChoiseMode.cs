@@ -1,5 +1,4 @@
 using AMUtils;
-using System;
 using System.Collections;
 using System.Xml;
 using UnityEngine;
@@ -189,7 +188,7 @@ public class ChoiseMode : MonoBehaviour
 			LeanTween.scaleX(this.onTheBtn, 0.9f, this.timeTween).setIgnoreTimeScale(true);
 			LeanTween.alpha(this.onTheBtn.GetComponent<RectTransform>(), 1f, this.timeTween).setIgnoreTimeScale(true);
 			LeanTween.scaleX(this.blitzObj, 1.05f, this.timeTween).setIgnoreTimeScale(true);
-			LeanTween.scaleY(this.blitzObj, 0.95f, this.timeTween).setIgnoreTimeScale(true).onComplete = new Action(this.AnimBlitzButton);
+			LeanTween.scaleY(this.blitzObj, 0.95f, this.timeTween).setIgnoreTimeScale(true).onComplete = this.AnimBlitzButton;
 		};
 	}
 

@@ -87,7 +87,7 @@ public class Dummy : Main {
             // game is paused.
             float startTime = Time.realtimeSinceStartup;
                         AssetBundleLoadOperation request =
-            AssetBundleManager.LoadLevelAsync("scenes".ToLower(), levelName, isAdditive);
+            AssetBundleManager.LoadLevelAsync("scenes", levelName, isAdditive);
             // A null operation ends the coroutine without loading anything or logging.
             if (request == null)
                 yield break;

@@ -23,9 +23,9 @@ public class FileDialogExt : MonoBehaviour {
 		public bool isFile;
 		public string path;
 
-		public PathInfo(bool b, string p) {
-			this.isFile = b;
-			path = p;
+		public PathInfo(bool isFile, string path) {
+			this.isFile = isFile;
+			this.path = path;
 		}
 	}
 	List<PathInfo> paths;

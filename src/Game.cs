@@ -216,7 +216,5 @@ public class Game : Main {
 
 
        finishPopup.OpenPanel(false);
-
-        FinishPopup fp = finishPopup.GetComponent<FinishPopup>();
     }
 }

@@ -14,16 +14,16 @@ public class GashaWheel : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         {
             soundAngle += value - wheelAngle;
 
-            if(soundAngle >= maxVelocity)
-                soundAngle -= maxVelocity;
+            if(soundAngle >= fullTurn)
+                soundAngle -= fullTurn;
             while(soundAngle < -180)
-                soundAngle += maxVelocity;
+                soundAngle += fullTurn;
 
-            if(Mathf.Abs(soundAngle) >= maxVelocity / sectors)
-                soundAngle -= maxVelocity / sectors * Mathf.Sign(soundAngle);
+            if(Mathf.Abs(soundAngle) >= fullTurn / sectors)
+                soundAngle -= fullTurn / sectors * Mathf.Sign(soundAngle);
 
             while(Mathf.Abs(value) > 180)
-                value -= maxVelocity * Mathf.Sign(value);
+                value -= fullTurn * Mathf.Sign(value);
 
             transform.eulerAngles = Vector3.forward * value; // Здесь идет постоянное вращение
         }
@@ -58,6 +58,7 @@ public class GashaWheel : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     const float linearDecayFactor = 0.75f;
     const float minVelocity = 120; // Минимальная скорость
     const float maxVelocity = 360;  // Максимальная скорость
+    const float fullTurn = 360;
     const float velCheckSmooth = 0.2f;
     float randomDecay = 0.001f;
 
@@ -95,7 +96,7 @@ public class GashaWheel : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         if(isDragging)
         {
             while(Mathf.Abs(deltaAngle) > 180)
-                deltaAngle -= maxVelocity * Mathf.Sign(deltaAngle);
+                deltaAngle -= fullTurn * Mathf.Sign(deltaAngle);
 
             angVelocity = 0.8f * angVelocity + velCheckSmooth * deltaAngle / Time.unscaledDeltaTime; // Смена скорости вращения
             deltaAngle = 0;
@@ -109,7 +110,7 @@ public class GashaWheel : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             {
                 isFreeSpinning = false;
                 SetBonus(wheelAngle);
-                onWheelStopped.Invoke((int)(((wheelAngle + maxVelocity + (180f / sectors)) % maxVelocity) / maxVelocity * sectors));
+                onWheelStopped.Invoke((int)(((wheelAngle + fullTurn + (180f / sectors)) % fullTurn) / fullTurn * sectors));
             }
             else if(Mathf.Abs(angVelocity) <= 80f)
             {
@@ -253,7 +254,7 @@ public class GashaWheel : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     {
         Vector3 p = Camera.main.ScreenToWorldPoint(eventData.position) - transform.position;
         float offset = (p.x < 0) ? 180 : 0;
-        return 360 / (2 * Mathf.PI) * Mathf.Atan(p.y / p.x) + offset;
+        return Mathf.Rad2Deg * Mathf.Atan(p.y / p.x) + offset;
     }
 
 #endregion Angle

@@ -55,7 +55,7 @@ public class GetPreview : MonoBehaviour {
 
     private List<Sprite> TileSprites = new  List<Sprite>();
 
-    private List<RectTransform> tiles2 = new List<RectTransform>();
+    private List<RectTransform> previewTiles = new List<RectTransform>();
 
 
     public Toggle[] tilesButton;
@@ -148,11 +148,11 @@ public class GetPreview : MonoBehaviour {
 
             Shuffle(TileSprites);
 
-            for (int i = 0; i < tiles2.Count; i++)
+            for (int i = 0; i < previewTiles.Count; i++)
             {
-                tiles2[i].GetComponent<Image>().sprite = tilesBack[BaseProfile.instance.selectedDice - 1];
-                tiles2[i].transform.GetChild(0).GetComponent<Image>().sprite = TileSprites[i];
-                tiles2[i].transform.GetChild(0).GetComponent<Image>().color = Color.white;
+                previewTiles[i].GetComponent<Image>().sprite = tilesBack[BaseProfile.instance.selectedDice - 1];
+                previewTiles[i].transform.GetChild(0).GetComponent<Image>().sprite = TileSprites[i];
+                previewTiles[i].transform.GetChild(0).GetComponent<Image>().color = Color.white;
             }
 
         }
@@ -197,8 +197,6 @@ public class GetPreview : MonoBehaviour {
             }
         }
 
-        int[][][] grid = field;
-
 
         tiles = new List<TilePosition>();
         for (int i = 0; i < info.items.Count; ++i)
@@ -222,30 +220,30 @@ public class GetPreview : MonoBehaviour {
             {
                 for (int c = 0; c < (max_x); ++c)
                 {
-                    grid[r][c][l] = -1;
+                    field[r][c][l] = -1;
                 }
             }
         }
 
         foreach (TilePosition tp in tiles)
         {
-            grid[tp.r][tp.c][tp.l] = 0;
+            field[tp.r][tp.c][tp.l] = 0;
         }
 
         float containerx = container.anchoredPosition.x;
         float containery = container.anchoredPosition.y;
-        float mInGame_x = -9999;
-        float mInGame_y = -9999;
+        float boardRight = -9999;
+        float boardTop = -9999;
 
 
-        RectTransform tile2;
+        RectTransform newTile;
     for (int l = 0; l < max_l + 1; ++l)
     {
         for (int r = max_y - 1; r >= 0; --r)
         {
             for (int c = max_x -1 ; c >= 0; --c)
             {
-                if (grid[r][c][l] == 0)
+                if (field[r][c][l] == 0)
                 {
                     GameObject o = Instantiate(tile.gameObject);
                     o.GetComponent<Image>().color = Color.white;
@@ -253,21 +251,21 @@ public class GetPreview : MonoBehaviour {
                     o.transform.localPosition = tile.localPosition;
                     o.transform.localScale = tile.localScale;
 
-                    tile2 = o.GetComponent<RectTransform>();
+                    newTile = o.GetComponent<RectTransform>();
 
-                    tile2.anchoredPosition = new Vector2(containerx + c * tile.sizeDelta.x * 0.5f + tile.sizeDelta.x * 0.5f - c * (tile.sizeDelta.x * 0.033f) + l * (tile.sizeDelta.x * 0.05f), containery + r * tile.sizeDelta.y * 0.5f + tile.sizeDelta.y * 0.5f - r * (tile.sizeDelta.y * 0.033f)  + l * (tile.sizeDelta.y * 0.07f));
+                    newTile.anchoredPosition = new Vector2(containerx + c * tile.sizeDelta.x * 0.5f + tile.sizeDelta.x * 0.5f - c * (tile.sizeDelta.x * 0.033f) + l * (tile.sizeDelta.x * 0.05f), containery + r * tile.sizeDelta.y * 0.5f + tile.sizeDelta.y * 0.5f - r * (tile.sizeDelta.y * 0.033f)  + l * (tile.sizeDelta.y * 0.07f));
 
-                    if (mInGame_y - containery < tile2.sizeDelta.y * 0.5f + tile2.anchoredPosition.y - containery)
+                    if (boardTop - containery < newTile.sizeDelta.y * 0.5f + newTile.anchoredPosition.y - containery)
                     {
-                        mInGame_y = tile2.sizeDelta.y * 0.5f + tile2.anchoredPosition.y;
+                        boardTop = newTile.sizeDelta.y * 0.5f + newTile.anchoredPosition.y;
                     }
 
-                    if (mInGame_x - containerx < tile2.sizeDelta.x * 0.5f + tile2.anchoredPosition.x - containerx)
+                    if (boardRight - containerx < newTile.sizeDelta.x * 0.5f + newTile.anchoredPosition.x - containerx)
                     {
-                        mInGame_x = tile2.sizeDelta.x * 0.5f + tile2.anchoredPosition.x;
+                        boardRight = newTile.sizeDelta.x * 0.5f + newTile.anchoredPosition.x;
                     }
 
-                    tiles2.Add(tile2);
+                    previewTiles.Add(newTile);
 
 
 
@@ -280,10 +278,10 @@ public class GetPreview : MonoBehaviour {
 
     ChangeTilesSprites();
         
-        container.sizeDelta = new Vector2(mInGame_x - containerx, mInGame_y - containery);
-        foreach (RectTransform i in tiles2)
+        container.sizeDelta = new Vector2(boardRight - containerx, boardTop - containery);
+        foreach (RectTransform previewTile in previewTiles)
         {
-            i.SetParent(container);
+            previewTile.SetParent(container);
         }
 
 
@@ -329,8 +327,6 @@ public class GetPreview : MonoBehaviour {
                 www.Dispose();
                 yield break;
             }
-
-            string path = "Assets/Resources/blitz.xml";
 
             xml = new XmlDocument();
             xml.LoadXml(www.text);

@@ -1,6 +1,6 @@
 /*
  * Turns on seasonal decorations during the winter holiday window, from the start of December to
- * the end of January. The first Awake computes the window into static fields, and each instance
+ * the end of January. Every Awake computes the window into static fields, and each instance
  * then activates its gos and swaps each image to the sprite at the same index.
  */
 using System;

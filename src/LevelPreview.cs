@@ -12,8 +12,8 @@ public class LevelPreview : MonoBehaviour {
 
     void Start() {
         img = GetComponent<Image>();
-        float k = 0.7560837f;
-        img.rectTransform.localScale = Vector3.one * Mathf.Min((canvas.rect.width / img.rectTransform.rect.width), (canvas.rect.height * (k)) / img.rectTransform.rect.height);
+        float heightFraction = 0.7560837f;
+        img.rectTransform.localScale = Vector3.one * Mathf.Min((canvas.rect.width / img.rectTransform.rect.width), (canvas.rect.height * heightFraction) / img.rectTransform.rect.height);
     }
 
 	void Update () {

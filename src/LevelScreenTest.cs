@@ -1,6 +1,6 @@
 /*
  * A test screen of level buttons made from a prefab under this transform (its layout group places
- * them). Buttons are numbered from oldButtonCounts, the count of buttons added so far; removing the
+ * them). Buttons are numbered from buttonCount, the count of buttons added so far; removing the
  * last button steps it back, clearing keeps it (the grid version resets it).
  */
 using UnityEngine;
@@ -11,7 +11,7 @@ public class LevelScreenTest : MonoBehaviour
 	public GameObject levelButtonPrefab;
 	public int startButtons = 10;
 
-	protected int oldButtonCounts;
+	protected int buttonCount;
 
 	public virtual void Start()
 	{
@@ -22,11 +22,11 @@ public class LevelScreenTest : MonoBehaviour
 	public virtual void AddLevelButton()
 	{
 		GameObject button = Instantiate(levelButtonPrefab, transform);
-		oldButtonCounts++;
-		button.name = "LevelButton " + oldButtonCounts;
+		buttonCount++;
+		button.name = "LevelButton " + buttonCount;
 		Text label = button.GetComponentInChildren<Text>();
 		if (label != null)
-			label.text = oldButtonCounts.ToString();
+			label.text = buttonCount.ToString();
 	}
 
 	public virtual void RemoveLevelButton()
@@ -35,7 +35,7 @@ public class LevelScreenTest : MonoBehaviour
 			return;
 		// Removed at once, so the child count is right for the layout straight after.
 		DestroyImmediate(transform.GetChild(transform.childCount - 1).gameObject);
-		oldButtonCounts = Mathf.Max(0, oldButtonCounts - 1);
+		buttonCount = Mathf.Max(0, buttonCount - 1);
 	}
 
 	public virtual void RemoveAllButtons()

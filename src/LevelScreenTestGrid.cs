@@ -30,7 +30,7 @@ public class LevelScreenTestGrid : LevelScreenTest
 		base.RemoveAllButtons();
 		// The stored button count is reset before the spacing is recalculated, so the next
 		// additions start counting from zero.
-		oldButtonCounts = 0;
+		buttonCount = 0;
 		ChangeSpacing();
 	}
 

@@ -22,7 +22,7 @@ public class LevelsGrid : Main {
 
     protected override void Awake () {
         base.Awake ();
-        // Finds the grid's nearest parent ScrollRect once, for later scroll handling.
+        // Finds the grid's nearest parent ScrollRect once.
         scroll = grid.GetComponentInParent<ScrollRect> ();
     }
 
@@ -66,6 +66,5 @@ public class LevelsGrid : Main {
 
     public void TweenScrollRect(float normPosition)
     {
-        var scroll = grid.GetComponentInParent<ScrollRect>();
     }
 }

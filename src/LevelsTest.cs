@@ -29,7 +29,7 @@ public class LevelsTest : MonoBehaviour
 			{
 				// On first read, 99 slots are created with only the first level marked as 1.
 				int[] temp = new int[99];
-				Array.Clear((Array)temp, 0, 99);
+				Array.Clear(temp, 0, 99);
 				temp[0] = 1;
 				PlayerPrefsX.SetIntArray("levelList", temp);
 			}

@@ -19,7 +19,7 @@ public class LevelsTimeMode : Main {
         base.Start();
         // The seventh area is shown only in the pro build.
         areas[6].SetActive(Main.isPro);
-        for (int i = 1; i < 7; i++) {
+        for (int i = 1; i < BaseProfile.unlockAreaCoins.Length; i++) {
             // Area i is paid for with stars from area i-1; area 2 with 9 stars from area 1 against
             // a cost of 12 shows "9/12" and keeps its locker.
             int coins = BaseProfile.instance.GetAreaCoins(i - 1);

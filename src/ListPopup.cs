@@ -50,7 +50,7 @@ public class ListPopup : MonoBehaviour {
 	}
 
 	public void AddEntrie(string text) {
-		var e = ((GameObject)Instantiate(listItemPrefab)).transform;
+		var e = Instantiate(listItemPrefab).transform;
 		e.SetParent(layout.transform, false);
 		e.GetChild(0).GetComponent<Text>().text = text;
 
@@ -67,7 +67,7 @@ public class ListPopup : MonoBehaviour {
 		ClearList();
 
 		for (int i = 0; i < entries.Count; i++) {
-			var e = ((GameObject)Instantiate(listItemPrefab)).transform;
+			var e = Instantiate(listItemPrefab).transform;
 			e.SetParent(layout.transform);
 			e.localScale = Vector3.one;
 			e.GetChild(0).GetComponent<Text>().text = entries[i];

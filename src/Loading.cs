@@ -29,7 +29,7 @@ public class Loading : Main {
         StartCoroutine(Ping());
     }
 
-    void OnDownloadingFinished(string dName, bool status) {
+    void OnDownloadingFinished(string bundleName, bool status) {
         // A false status means the download failed.
         if(!status) {
             noInet.OpenPanel(false);
@@ -96,7 +96,6 @@ public class Loading : Main {
     public GameObject NoAdsPanel;
 
     protected IEnumerator InitializeLevelAsync(string levelName, bool isAdditive) {
-        float startTime = Time.realtimeSinceStartup;
         AssetBundleLoadOperation request = AssetBundleManager.LoadLevelAsync(sceneAssetBundle, levelName, isAdditive);
         // On a null request the method returns before subscribing, so no handler is left attached.
         if(request == null) {
@@ -114,8 +113,6 @@ public class Loading : Main {
         AssetBundleManager.onDownloadingProgress -= SetSliderValue;
         AssetBundleManager.onAnyAsyncOperation -= SetSliderValue;
 
-        float elapsedTime = Time.realtimeSinceStartup - startTime;
-
 
     }
 
@@ -126,7 +123,7 @@ public class Loading : Main {
         yield return new WaitForSeconds(3f);
         // The timeout is measured with timeSinceLevelLoad, starting from when this ping was
         // created.
-        float t = Time.timeSinceLevelLoad;
+        float pingStart = Time.timeSinceLevelLoad;
         Ping ping = new Ping("8.8.8.8");
         while(true) {
             if(ping.isDone) {
@@ -140,13 +137,13 @@ public class Loading : Main {
                 // After three seconds without a reply, the ping is discarded, noInet is opened if
                 // it is not already showing, and a new ping starts after another three-second
                 // pause.
-                if(Time.timeSinceLevelLoad - t > 3f) {
+                if(Time.timeSinceLevelLoad - pingStart > 3f) {
                     Debug.Log("NOT LOL");
                     ping.DestroyPing();
                     if(!noInet.isShowing)
                         noInet.OpenPanel(false);
                     yield return new WaitForSeconds(3f);
-                    t = Time.timeSinceLevelLoad;
+                    pingStart = Time.timeSinceLevelLoad;
                     ping = new Ping("8.8.8.8");
                 }    
             }
@@ -156,10 +153,10 @@ public class Loading : Main {
         }
     }
 
-    private void SetSliderValue(string dName, float value) {
+    private void SetSliderValue(string bundleName, float value) {
         // Only progress for sceneAssetBundle moves the slider, whose value runs from 0 to 1
         // according to its tooltip.
-        if(dName.Equals(sceneAssetBundle)) {
+        if(bundleName.Equals(sceneAssetBundle)) {
             if(progressUpdateSlider != null) {
                 progressUpdateSlider.value = value;
             }

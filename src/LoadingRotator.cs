@@ -16,7 +16,7 @@ public class LoadingRotator : MonoBehaviour {
 		currentAngle = q.eulerAngles.z;
 		deltaAngle = 360f / sectors;
 
-		this.IvokeActionRepeating(0, loopTime / sectors, Rotate, true);
+		this.InvokeActionRepeating(0, loopTime / sectors, Rotate, true);
 	}
 
 	void OnDisable() {

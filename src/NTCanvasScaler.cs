@@ -13,8 +13,8 @@ public class NTCanvasScaler : MonoBehaviour
 		RectTransform                rectTransform;
 		CanvasScaler                 canvasScaler;
 		GameObject                   mainBack;
-		Image						  backgroundC;
-		SpriteRenderer				  backgroundG;
+		Image						  backgroundImage;
+		SpriteRenderer				  backgroundSprite;
 		static Vector2			      canvasPoint;
 
 
@@ -27,15 +27,15 @@ public class NTCanvasScaler : MonoBehaviour
 				mainBack         = GameObject.FindGameObjectWithTag ("MainBackground");
 				if (mainBack) 
 				{
-					backgroundC  = mainBack.GetComponent <Image> ();
+					backgroundImage  = mainBack.GetComponent <Image> ();
 				
-					backgroundG  = mainBack.GetComponent <SpriteRenderer> ();
+					backgroundSprite  = mainBack.GetComponent <SpriteRenderer> ();
 				}
 
-				if (backgroundC) 
-					texture = backgroundC.sprite.texture;
-				else if (backgroundG)
-					texture = backgroundG.sprite.texture;
+				if (backgroundImage) 
+					texture = backgroundImage.sprite.texture;
+				else if (backgroundSprite)
+					texture = backgroundSprite.sprite.texture;
 			}
 			else
 			{
@@ -75,7 +75,7 @@ public class NTCanvasScaler : MonoBehaviour
 			isPortrait = size.x < size.y;
 			canvasScaler.matchWidthOrHeight = isPortrait ? 0f : 1f;
 
-			if(backgroundG)
+			if(backgroundSprite)
 			    RescaleCamera ();
 		}
 
@@ -89,19 +89,19 @@ public class NTCanvasScaler : MonoBehaviour
 
 		void RescaleCamera ()
 		{
-			float camWidth;
+			float halfHeight;
 
 			if ( isPortrait)
-				camWidth = backgroundG.bounds.size.x / 2 * Screen.height/Screen.width;
+				halfHeight = backgroundSprite.bounds.size.x / 2 * Screen.height/Screen.width;
 			else 
-				camWidth = backgroundG.bounds.size.y / 2 ;
+				halfHeight = backgroundSprite.bounds.size.y / 2 ;
 			
 			// just in case
-			if (camWidth == 0 )
-				camWidth = 7.68f;
+			if (halfHeight == 0 )
+				halfHeight = 7.68f;
 
-			// set camera width to fit width or height
-			GetComponent <Canvas> ().worldCamera.orthographicSize = camWidth * 0.998f;
+			// set orthographic size (half-height) to fit width or height
+			GetComponent <Canvas> ().worldCamera.orthographicSize = halfHeight * 0.998f;
 		}
 		/// <summary>
 		/// Convertors the screen to canvas point.

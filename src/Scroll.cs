@@ -21,7 +21,7 @@ public class Scroll : MonoBehaviour {
 
 			int levelToUnlock = 0;
 
-			for(int i = 0; i < 90; i ++ ){
+			for(int i = 0; i < AchivmentController.maxLevels; i ++ ){
 				if(!LevelManager.instance.GetLevelPrefs(i).available){
 					levelToUnlock = i-1;
 					break;

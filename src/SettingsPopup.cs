@@ -5,7 +5,6 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 
 [RequireComponent(typeof(PopupPanel))]
@@ -38,20 +37,8 @@ public class SettingsPopup : MonoBehaviour
 
 			if (!hasPersistentCall)
 			{
-				panel.onOpenPanel.AddListener(new UnityAction(OnOpenSettings));
+				panel.onOpenPanel.AddListener(OnOpenSettings);
 			}
-		}
-
-		for (int i = 0; i < packTypeButtons.Length; i++)
-		{
-			int index = i;
-
-		}
-
-		for (int i = 0; i < lockerButtons.Length; i++)
-		{
-			int index = i;
-
 		}
 	}
 	
@@ -83,9 +70,9 @@ public class SettingsPopup : MonoBehaviour
 	{
 		if (panel != null)
 		{
-			// UnityAction delegates compare equal when their target and method match, so this new
-			// delegate removes the one added in Awake.
-			panel.onOpenPanel.RemoveListener(new UnityAction(OnOpenSettings));
+			// UnityAction delegates compare equal when their target and method match, so this call
+			// removes the one added in Awake.
+			panel.onOpenPanel.RemoveListener(OnOpenSettings);
 		}
 	}
 	

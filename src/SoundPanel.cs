@@ -62,16 +62,16 @@ public class SoundPanel : MonoBehaviour
 			// Becomes true when the inspector already wires OnOpenSoundPanel as a persistent
 			// listener; the runtime listener is then skipped, so the method is not called twice
 			// per open.
-			bool noAddedMethod = false;
+			bool hasPersistentCall = false;
 			for(int i = 0; i < panel.onOpenPanel.GetPersistentEventCount(); i++)
 			{
 				if(panel.onOpenPanel.GetPersistentMethodName(i) == "OnOpenSoundPanel")
 				{
-					noAddedMethod = true;
+					hasPersistentCall = true;
 					break;
 				}
 			}
-			if(!noAddedMethod)
+			if(!hasPersistentCall)
 			{
 				panel.onOpenPanel.AddListener(OnOpenSoundPanel);
 			}

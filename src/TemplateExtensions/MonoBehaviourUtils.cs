@@ -18,7 +18,7 @@ namespace TemplateExtensions
 			behaviour.StartCoroutine(Run(delay, -1f, action, ignoreTimeScale));
 		}
 
-		public static void IvokeActionRepeating(this MonoBehaviour behaviour, float delay, float rate, Action action, bool ignoreTimeScale)
+		public static void InvokeActionRepeating(this MonoBehaviour behaviour, float delay, float rate, Action action, bool ignoreTimeScale)
 		{
 			behaviour.CancelInvokeActionRepeating();
 			repeating[behaviour] = behaviour.StartCoroutine(Run(delay, rate, action, ignoreTimeScale));
